@@ -1,0 +1,39 @@
+using HTLSharp.HtlBase;
+using System;
+namespace HTLSharp.HtlObject
+{
+    /// <summary>
+    /// Adds a GUID, stored under the name "m_objGUID", to the base object's archived state.
+    /// </summary>
+    public class HtlObject : HtlBase.HtlBase
+    {
+		public HtlObject m_ptrParent = null;
+		public HtlObject m_ptrOwner = null;
+		public HtlGUID.HtlGUID128 m_objGUID = new HtlGUID.HtlGUID128();
+		public bool m_blnChanged = false;
+		//##########################################################
+		public override int Save(ref HTLSharp.HtlArchive.HtlElement ptrCurrNode, ref string strMemVarName, bool blnWithSubObjects)
+		{
+			// retCode starts at 0 and is combined with &=, so Save and Load always return 0.
+			Int32 retCode = 0;
+			// A null node writes nothing.
+			if ( ptrCurrNode == null ) { return 0; }
+			// Base state is handled first and the GUID second, and Load reads them in the same
+			// order.
+			base.Save(ref ptrCurrNode, ref strMemVarName, blnWithSubObjects);
+			retCode &= HTLSharp.HtlArchive.HtlMemVar.SetMemVar<HTLSharp.HtlGUID.HtlGUID128>(ref ptrCurrNode, "m_objGUID", ref m_objGUID, false);
+			if ( blnWithSubObjects ) { }
+			return retCode;
+		}
+
+		public override int Load(ref HTLSharp.HtlArchive.HtlElement ptrCurrNode, ref string strMemVarName)
+		{
+			Int32 retCode = 0;
+			if ( ptrCurrNode == null ) { return 0; }
+			base.Load(ref ptrCurrNode, ref strMemVarName);
+			string loc = string.Empty;
+			retCode &= HTLSharp.HtlArchive.HtlMemVar.GetMemVar< HTLSharp.HtlGUID.HtlGUID128 >( ref ptrCurrNode, "m_objGUID", ref m_objGUID);
+			return retCode;
+		}
+	}
+}
