@@ -50,4 +50,9 @@ public class HtlDocument: HtlElement {
 public HtlDocument() : base((HtlNode)null) {}
 public HtlDocument(HtlNode ptrParent) : base(ptrParent) {}
 }
+
+public class HtlProcess: HtlElement {
+public HtlProcess() : base((HtlNode)null) {}
+public HtlProcess(HtlNode ptrParent) : base(ptrParent) {}
+}
 }
