@@ -1,4 +1,5 @@
 using System;
+using HTLSharp.HtlArchive.HtlArchJSON;
 
 namespace HTLSharp.HtlArchive.HtlArchXDL
 {
@@ -281,10 +282,10 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             int valueEnd = 0;
             int attributeCount = 0;
             int end = 0;
-            XDLNameValuePair attribute = new XDLNameValuePair();
+            JSONNameValuePair attribute = new JSONNameValuePair();
 
             HtlAttribute attrib = null;
-            HtlContainer.HtlVector<XDLNameValuePair> ptrTempList = new HtlContainer.HtlVector<XDLNameValuePair>();
+            HtlContainer.HtlVector<JSONNameValuePair> ptrTempList = new HtlContainer.HtlVector<JSONNameValuePair>();
 
             // This is the position of the name's last character, and the search for the first pair
             // starts one past it.
@@ -388,10 +389,10 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             string strTemp = string.Empty;
             int valueStart = 0;
             int end = 0;
-            XDLNameValuePair attribute = new XDLNameValuePair();
+            JSONNameValuePair attribute = new JSONNameValuePair();
 
             HtlAttribute attrib = null;
-            HtlContainer.HtlVector<XDLNameValuePair> ptrTempList = new HtlContainer.HtlVector<XDLNameValuePair>();
+            HtlContainer.HtlVector<JSONNameValuePair> ptrTempList = new HtlContainer.HtlVector<JSONNameValuePair>();
 
             end = objCurrElementIndex.m_intOpenTagEndPos;
 
@@ -816,10 +817,10 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             int valueEnd = 0;
             int attributeCount = 0;
             int end = 0;
-            XDLNameValuePair attribute = new XDLNameValuePair();
+            JSONNameValuePair attribute = new JSONNameValuePair();
 
             HtlAttribute attrib = null;
-            HtlContainer.HtlVector<XDLNameValuePair> ptrTempList = new HtlContainer.HtlVector<XDLNameValuePair>();
+            HtlContainer.HtlVector<JSONNameValuePair> ptrTempList = new HtlContainer.HtlVector<JSONNameValuePair>();
 
             // start + 1 + length is the name's last character. With "<?xml v='1'?>" that is 0 + 1
             // + 3 = 4, and the search below starts at 5.

@@ -1,6 +1,7 @@
 using System;
 using HTLSharp.HtlContainer;
 using HTLSharp.HtlGlobal;
+using HTLSharp.HtlArchive.HtlArchJSON;
 
 namespace HTLSharp.HtlArchive.HtlArchXML
 {
@@ -275,8 +276,8 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             int intNextQuote;
             int intAttrSize;
             HtlAttribute objAttr = null;
-            XMLNameValuePair objXMLNameValue = new XMLNameValuePair();
-            HtlVector<XMLNameValuePair> aryXMLNameValue = new HtlVector<XMLNameValuePair>();
+            JSONNameValuePair objXMLNameValue = new JSONNameValuePair();
+            HtlVector<JSONNameValuePair> aryXMLNameValue = new HtlVector<JSONNameValuePair>();
 
 
             // Starts at the last character of the tag name, because the name begins one past the
@@ -416,8 +417,8 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             string strName = string.Empty;
             int intNextNonWS;
             HtlAttribute objAttr = null;
-            XMLNameValuePair objXMLNameValue = new XMLNameValuePair();
-            HtlVector<XMLNameValuePair> aryXMLNameValue = new HtlVector<XMLNameValuePair>();
+            JSONNameValuePair objXMLNameValue = new JSONNameValuePair();
+            HtlVector<JSONNameValuePair> aryXMLNameValue = new HtlVector<JSONNameValuePair>();
 
             intNextNonWS = objCurrElementIndex.m_intOpenTagEndPos;
             int tester = FindNextChar(ref strInput, intNextNonWS, '<');
@@ -1083,8 +1084,8 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             int intNextQuote;
             int intAttrSize;
             HtlAttribute objAttr = null;
-            XMLNameValuePair objXMLNameValue = new XMLNameValuePair();
-            HtlVector<XMLNameValuePair> aryXMLNameValue = new HtlVector<XMLNameValuePair>();
+            JSONNameValuePair objXMLNameValue = new JSONNameValuePair();
+            HtlVector<JSONNameValuePair> aryXMLNameValue = new HtlVector<JSONNameValuePair>();
 
             //we can't be certain of the length of the open tag name
             // so we must assume it is as long as the process identifier
