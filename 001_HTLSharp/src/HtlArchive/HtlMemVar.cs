@@ -775,7 +775,7 @@ namespace HTLSharp.HtlArchive
 
 
         // Stores varVal as the sub element strMemVarName, depending on its type.
-        public static int SetMemVar<T>(ref HtlElement ptrCurrNode, string strMemVarName, ref T varVal, bool blnWithSubObjects)
+        public static int SetMemVar<T>(ref HtlElement ptrCurrNode, string strMemVarName, ref T varVal, bool blnWithSubObjects = true)
         {
 
             // Non-nullable variable:

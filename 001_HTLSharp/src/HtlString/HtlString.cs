@@ -1,7 +1,4 @@
-using HTLSharp.HtlConstants;
-using HTLSharp.HtlEnums;
 using HTLSharp.HtlGUID;
-using HTLSharp.HtlInterfaces;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,7 +1,6 @@
 using System;
 using HTLSharp.HtlTest;
 using HTLSharp.HtlGlobal;
-using HTLSharp.HtlCore;
 using HTLSharp.HtlContainer;
 using HTLSharp.HtlBase;
 using HTLSharp.HtlArchive;
