@@ -9,7 +9,7 @@ namespace HTLSharp.HtlThread
 	/// </summary>
 	public class HtlMutex
 	{
-		bool m_blnLocked = false;
+		volatile bool m_blnLocked = false;
 		HtlThreadData m_objCurrThread = new HtlThreadData();
 		HtlGUID128 m_objPassword = new HtlGUID128();
 		HtlQueue<HtlGUID128> m_objTQueue = new HtlQueue<HtlGUID128>();
