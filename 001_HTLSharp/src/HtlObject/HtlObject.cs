@@ -21,7 +21,7 @@ namespace HTLSharp.HtlObject
 			// Base state is handled first and the GUID second, and Load reads them in the same
 			// order.
 			base.Save(ref ptrCurrNode, ref strMemVarName, blnWithSubObjects);
-			retCode &= HTLSharp.HtlArchive.HtlMemVar.SetMemVar<HTLSharp.HtlGUID.HtlGUID128>(ref ptrCurrNode, "m_objGUID", ref m_objGUID, false);
+			retCode &= HTLSharp.HtlArchive.HtlMemVar.SetMemVar<HTLSharp.HtlGUID.HtlGUID128>(ref ptrCurrNode, "m_objGUID", ref m_objGUID, true);
 			if ( blnWithSubObjects ) { }
 			return retCode;
 		}
