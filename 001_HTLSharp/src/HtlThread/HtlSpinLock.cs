@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Threading;
 using HTLSharp.HtlGUID;
 using HTLSharp.HtlContainer;
 namespace HTLSharp.HtlThread
@@ -26,8 +27,9 @@ namespace HTLSharp.HtlThread
 			Stopwatch sw = new Stopwatch();
 			sw.Start();
 			// Waiting ends after m_timeout milliseconds (1000 by default), and the lock is then
-			// taken even if it is still held.
-			while (m_blnLocked && sw.ElapsedMilliseconds < m_timeout)
+			// taken even if it is still held. The flag is tested and set in one atomic step, so
+			// two callers cannot both find it free.
+			while (Interlocked.CompareExchange(ref m_blnLocked, true, false) && sw.ElapsedMilliseconds < m_timeout)
 			{
 				/* CPU Intensive operation - SPINNNING */
 			}
