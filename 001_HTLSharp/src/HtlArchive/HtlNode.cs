@@ -31,7 +31,8 @@ namespace HTLSharp.HtlArchive
             return m_strValue;
         }
 
-        public void Set_strValue(string varVal) { m_strValue = varVal; }
+        // A null string is kept as empty text, which the writers can always print.
+        public void Set_strValue(string varVal) { m_strValue = varVal ?? string.Empty; }
         public void Set_strValue(bool varVal) { m_strValue = Convert.ToString(varVal, CultureInfo.InvariantCulture); }
         public void Set_strValue(char varVal) { m_strValue = Convert.ToString(varVal, CultureInfo.InvariantCulture); }
         public void Set_strValue(short varVal) { m_strValue = varVal.ToString(CultureInfo.InvariantCulture); }
