@@ -1,0 +1,212 @@
+using HTLSharp.HtlArchive;
+using HTLSharp.HtlArchive.HtlArchJSON;
+using HTLSharp.HtlArchive.HtlArchXDL;
+using HTLSharp.HtlArchive.HtlArchXML;
+using HTLSharp.HtlBase;
+using HTLSharp.HtlGlobal;
+using HTLSharp.HtlObject;
+using HtlTestSuite.HtlTestArchive;
+using Xunit;
+
+namespace HtlSharpTests
+{
+    public class ArchiveTests
+    {
+        /// <summary>
+        /// Saves objSave as the suite's archive nodes do, writes it in strFormat, reads the text
+        /// back into a fresh element and loads objLoad from it.
+        /// </summary>
+        private static void RoundTrip(string strFormat, HtlBase objSave, HtlBase objLoad)
+        {
+            string strKey = "rootobject";
+            string strDoc = string.Empty;
+            HtlElement objElement = new HtlElement();
+            HtlElement objRead = new HtlElement();
+            HtlElementIndex objIndex = new HtlElementIndex();
+
+            objSave.Save(ref objElement, ref strKey, true);
+            objElement.UpdateIndexes();
+            if (strFormat == "XML")
+            {
+                new HtlXMLWriter().SaveXMLTree(ref objElement, ref strDoc, true);
+                Assert.Equal(1, new HtlXMLReader().LoadXMLTree(ref objRead, ref strDoc, ref objIndex));
+            }
+            else if (strFormat == "XDL")
+            {
+                new HtlXDLWriter().SaveXDLTree(ref objElement, ref strDoc, true);
+                Assert.Equal(1, new HtlXDLReader().LoadXDLTree(ref objRead, ref strDoc, ref objIndex));
+            }
+            else
+            {
+                Assert.Equal(1, new HtlJSONWriter().SaveJSONTree(ref objElement, ref strDoc, true));
+                Assert.Equal(1, new HtlJSONReader().LoadJSONTree(ref objRead, ref strDoc, ref objIndex));
+            }
+            Assert.Equal(strKey, objRead.m_strName);
+            objLoad.Load(ref objRead, ref strKey);
+        }
+
+        private static void AssertObj01(TestObj01 objExpected, TestObj01 objActual)
+        {
+            Assert.NotNull(objActual);
+            Assert.Equal(objExpected.m_myBool, objActual.m_myBool);
+            Assert.Equal(objExpected.m_myInt01, objActual.m_myInt01);
+            Assert.Equal(objExpected.m_myLong02, objActual.m_myLong02);
+            Assert.Equal(objExpected.m_mySingle03, objActual.m_mySingle03);
+            Assert.Equal(objExpected.m_myDouble04, objActual.m_myDouble04);
+            Assert.Equal(objExpected.m_myString, objActual.m_myString);
+        }
+
+        [Theory]
+        [InlineData("XML")]
+        [InlineData("XDL")]
+        [InlineData("JSON")]
+        public void TestObjectsRoundTripFieldByField(string strFormat)
+        {
+            // As the suite's SetupTest does, so the containers can create their items by name.
+            HtlBaseFactory.Register<TestObj01>("TestObj01");
+
+            TestObj01 obj01 = new TestObj01();
+            TestObj01 obj01Load = new TestObj01();
+            obj01Load.Reset();
+            RoundTrip(strFormat, obj01, obj01Load);
+            AssertObj01(obj01, obj01Load);
+
+            TestObj02 obj02 = new TestObj02();
+            TestObj02 obj02Load = new TestObj02();
+            obj02Load.m_myBool = false;
+            obj02Load.m_myInt01 = -1;
+            obj02Load.m_myDouble04 = -1.0;
+            obj02Load.m_myString = "null";
+            obj02Load.m_myTestObj.Reset();
+            RoundTrip(strFormat, obj02, obj02Load);
+            Assert.Equal(obj02.m_myBool, obj02Load.m_myBool);
+            Assert.Equal(obj02.m_myInt01, obj02Load.m_myInt01);
+            Assert.Equal(obj02.m_myDouble04, obj02Load.m_myDouble04);
+            Assert.Equal(obj02.m_myString, obj02Load.m_myString);
+            AssertObj01(obj02.m_myTestObj, obj02Load.m_myTestObj);
+
+            TestObj03Vector obj03 = new TestObj03Vector();
+            TestObj03Vector obj03Load = new TestObj03Vector();
+            obj03Load.m_arrObjs.Clear();
+            RoundTrip(strFormat, obj03, obj03Load);
+            Assert.Equal(2, obj03Load.m_arrObjs.Size());
+            AssertObj01(obj03.m_arrObjs.At(0), obj03Load.m_arrObjs.At(0));
+            AssertObj01(obj03.m_arrObjs.At(1), obj03Load.m_arrObjs.At(1));
+
+            TestObj04Map obj04 = new TestObj04Map();
+            TestObj04Map obj04Load = new TestObj04Map();
+            obj04Load.m_arrObjs.Clear();
+            RoundTrip(strFormat, obj04, obj04Load);
+            Assert.Equal(2, obj04Load.m_arrObjs.Size());
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.Equal(obj04.m_arrObjs.AtKey(i).ToString(), obj04Load.m_arrObjs.AtKey(i).ToString());
+                AssertObj01(obj04.m_arrObjs.At(i), obj04Load.m_arrObjs.At(i));
+            }
+
+            TestObj05Queue obj05 = new TestObj05Queue();
+            TestObj05Queue obj05Load = new TestObj05Queue();
+            obj05Load.m_arrObjs.Clear();
+            RoundTrip(strFormat, obj05, obj05Load);
+            Assert.Equal(2, obj05Load.m_arrObjs.Size());
+            AssertObj01(obj05.m_arrObjs.At(0), obj05Load.m_arrObjs.At(0));
+            AssertObj01(obj05.m_arrObjs.At(1), obj05Load.m_arrObjs.At(1));
+        }
+
+        [Fact]
+        public void HtlObjectGuidRoundTripsThroughXml()
+        {
+            HtlObject objSave = new HtlObject();
+            HtlObject objLoad = new HtlObject();
+            RoundTrip("XML", objSave, objLoad);
+            Assert.Equal(objSave.m_objGUID.ToString(), objLoad.m_objGUID.ToString());
+        }
+
+        [Fact]
+        public void JsonEscapesReadBackAndMalformedTextFails()
+        {
+            TestObj01 objSave = new TestObj01();
+            objSave.m_myString = "say \"hi\" \\ C:\\dir\r\nnext\tline\u0001";
+            TestObj01 objLoad = new TestObj01();
+            objLoad.Reset();
+            RoundTrip("JSON", objSave, objLoad);
+            Assert.Equal(objSave.m_myString, objLoad.m_myString);
+
+            HtlJSONReader objReader = new HtlJSONReader();
+            foreach (string strBad in new[] { "{\"rootobject\": {\"a\": \"1\"}", "{\"rootobject\" {\"a\": \"1\"}}" })
+            {
+                string strInput = strBad;
+                HtlElement objTop = new HtlElement();
+                HtlElementIndex objIndex = new HtlElementIndex();
+                Assert.Equal(-1, objReader.LoadJSONTree(ref objTop, ref strInput, ref objIndex));
+            }
+            string strEmpty = string.Empty;
+            HtlElement objEmpty = new HtlElement();
+            HtlElementIndex objEmptyIndex = new HtlElementIndex();
+            Assert.Equal(0, objReader.LoadJSONTree(ref objEmpty, ref strEmpty, ref objEmptyIndex));
+        }
+
+        [Fact]
+        public void MemVarMissingNamesAndUnsupportedTypes()
+        {
+            HtlElement objNode = new HtlElement();
+            int intVal = 42;
+            Assert.Equal(0, HtlMemVar.GetMemVar<int>(ref objNode, "missing", ref intVal));
+            Assert.Equal(0, intVal);
+
+            HtlObjectType enmVal = HtlObjectType.HTL_USER_OBJECT_01;
+            decimal decVal = 1.5m;
+            Assert.Equal(-1, HtlMemVar.SetMemVar(ref objNode, "enum", ref enmVal));
+            Assert.Equal(-1, HtlMemVar.SetMemVar(ref objNode, "decimal", ref decVal));
+            Assert.Equal(0, objNode.CountSubElements());
+        }
+
+        [Fact]
+        public void ElementTreeFindDeleteSortAndLevels()
+        {
+            HtlElement objRoot = new HtlElement();
+            objRoot.Set_blnRootNode(true);
+            objRoot.m_intLevel = 7;
+            HtlElement objB = objRoot.AddSubElement();
+            objB.m_strName = "b";
+            HtlElement objA = objRoot.AddSubElement();
+            objA.m_strName = "a";
+            HtlElement objC = objA.AddSubElement();
+            objC.m_strName = "c";
+            HtlAttribute objAttr = objRoot.AddAttribute();
+            objAttr.m_strName = "T";
+
+            Assert.Equal(1, objRoot.UpdateIndexes());
+            Assert.Equal(0, objRoot.m_intLevel);
+            Assert.Equal(1, objA.m_intLevel);
+            Assert.Equal(2, objC.m_intLevel);
+
+            Assert.Equal(1, objRoot.SortSubElements());
+            Assert.Same(objA, objRoot.GetSubElement(0));
+            Assert.Same(objB, objRoot.GetSubElement("b"));
+            Assert.Equal(1, objRoot.DeleteSubElement("b"));
+            Assert.Null(objRoot.GetSubElement("b"));
+            Assert.Equal(0, objRoot.DeleteSubElement(3));
+            Assert.Equal(1, objRoot.DeleteSubElement(0));
+            Assert.False(objRoot.HasSubElements());
+
+            Assert.Same(objAttr, objRoot.GetAttribute("T"));
+            Assert.Same(objAttr, objRoot.GetAttribute(0));
+            Assert.Equal(0, objRoot.DeleteAttribute("BT"));
+            Assert.Equal(1, objRoot.DeleteAttribute(0));
+            Assert.Null(objRoot.GetAttribute("T"));
+
+            Htl3DIndex objIdx1 = new Htl3DIndex { m_lngX = 1, m_lngY = 2, m_lngZ = 3 };
+            Htl3DIndex objIdx2 = new Htl3DIndex { m_lngX = 1, m_lngY = 2, m_lngZ = 3 };
+            Assert.True(objIdx1 == objIdx2);
+            objIdx2.m_lngZ = 4;
+            Assert.False(objIdx1 == objIdx2);
+            Assert.True(objIdx1 != objIdx2);
+
+            string strType = HtlEnumConverter.HtlObjectType_ToString(HtlObjectType.HTL_USER_OBJECT_01);
+            Assert.Equal(HtlObjectType.HTL_USER_OBJECT_01, HtlEnumConverter.HtlObjectType_FromString(strType));
+            Assert.Equal(HtlObjectType.HtlUnknownType, HtlEnumConverter.HtlObjectType_FromString("no such type"));
+            Assert.Equal(HtlArchNodeType.NODE, HtlEnumConverter.HtlArchNodeType_FromString("no such node"));
+        }
+    }
+}

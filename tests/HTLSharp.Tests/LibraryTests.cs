@@ -1,0 +1,136 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using HTLSharp.HtlArchive;
+using HTLSharp.HtlBase;
+using HTLSharp.HtlGUID;
+using HTLSharp.HtlRandNumGen;
+using HTLSharp.HtlString;
+using HTLSharp.HtlTest;
+using HtlTestSuite.HtlTestArchive;
+using HtlTestSuite.HtlTestString;
+using Xunit;
+
+namespace HtlSharpTests
+{
+    public class LibraryTests
+    {
+        [Fact]
+        public void DistributionsStayInTheirRanges()
+        {
+            HtlUniform objUniform = new HtlUniform();
+            int[] arrDraws = Enumerable.Range(0, 5000).Select(i => objUniform.intNextAB(0, 100)).ToArray();
+            Assert.All(arrDraws, x => Assert.InRange(x, 0, 100));
+
+            HtlGaussian objGaussian = new HtlGaussian();
+            objGaussian.m_dblMean = 10.0;
+            objGaussian.m_dblSigma = 2.0;
+            Assert.InRange(Enumerable.Range(0, 5000).Average(i => objGaussian.next()), 9.5, 10.5);
+
+            HtlExponential objExponential = new HtlExponential();
+            Assert.All(Enumerable.Range(0, 5000).Select(i => objExponential.next()), x => Assert.True(x >= 0.0));
+        }
+
+        private static void AssertArchiveRoundTrip<T>(T objGuid, T objLoaded) where T : HtlBase
+        {
+            HtlElement objNode = new HtlElement();
+            Assert.Equal(1, HtlMemVar.SetMemVar(ref objNode, "guid", ref objGuid));
+            Assert.Equal(1, HtlMemVar.GetMemVar(ref objNode, "guid", ref objLoaded));
+            Assert.Equal(objGuid.ToString(), objLoaded.ToString());
+        }
+
+        [Fact]
+        public void GuidTextAndArchiveRoundTrips()
+        {
+            Assert.Equal("22EF908A-0000001F", new HtlGUID64(0x22EF908A, 0x1F).ToString());
+
+            AssertArchiveRoundTrip(new HtlGUID64(0x22EF908A, 0x1F), new HtlGUID64());
+            AssertArchiveRoundTrip(new HtlGUID128(), new HtlGUID128());
+            AssertArchiveRoundTrip(new HtlGUID256(), new HtlGUID256());
+
+            Assert.Matches("^([0-9A-F]{8}-){3}[0-9A-F]{8}$", new HtlGUID128().ToString());
+            Assert.Matches("^([0-9A-F]{8}-){7}[0-9A-F]{8}$", new HtlGUID256().ToString());
+        }
+
+        [Fact]
+        public void SprintfMatchesAndSscanfReadsBack()
+        {
+            CultureInfo objOld = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                Assert.Equal(1, new HtlTest_sprintf().RunTest());
+
+                HtlString objString = new HtlString();
+                object[] arrArgs = new object[10];
+                string strIn = "2345.1243, 987654, 123.334";
+                objString.sscanf(ref strIn, "%6.3f, %d, %4.2f", ref arrArgs);
+                Assert.Equal(987654, Convert.ToInt32(arrArgs[1]));
+                strIn = "0024, 2345.1";
+                objString.sscanf(ref strIn, "%04d, %4.1f", ref arrArgs);
+                Assert.Equal(24, Convert.ToInt32(arrArgs[0]));
+                strIn = "FF420A-0044";
+                objString.sscanf(ref strIn, "%02X%02X%02X-%04X", ref arrArgs);
+                Assert.Equal(new[] { 255, 66, 10, 68 }, arrArgs.Take(4).Select(x => Convert.ToInt32(x)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = objOld;
+            }
+        }
+
+        private class FixedNode : HtlTestNode
+        {
+            private int m_intRun;
+            public FixedNode(string strName, int intRun) { m_strTestName = strName; m_intRun = intRun; }
+            public override int SetupTest() { return 1; }
+            public override int PreProcessTest() { return 1; }
+            public override int RunTest() { return m_intRun; }
+            public override int PostProcessTest() { return 1; }
+            public override int ClearTest() { return 1; }
+        }
+
+        [Fact]
+        public void TestTreeCombinesResultsAndFindsNodes()
+        {
+            HtlTestNode objRoot = new FixedNode("root", 1);
+            HtlTestNode objOne = new FixedNode("one", 1);
+            HtlTestNode objBad = new FixedNode("bad", 0);
+            objRoot.AddNode(ref objOne);
+            Assert.Equal(1, objRoot.PerformTest());
+            objRoot.AddNode(ref objBad);
+            Assert.Equal(0, objRoot.PerformTest());
+            Assert.Equal(0, new FixedNode("failing", 0).PerformTest());
+
+            Assert.Same(objBad, objRoot.GetNode("bad"));
+            Assert.Same(objOne, objRoot.GetNode(0));
+            Assert.Equal(0, objRoot.DeleteNode("none"));
+            Assert.Equal(1, objRoot.DeleteNode("bad"));
+            Assert.Equal(1, objRoot.PerformTest());
+            Assert.Equal(0, objRoot.DeleteNode(1));
+            Assert.Equal(1, objRoot.DeleteNode(0));
+            Assert.Null(objRoot.GetNode(0));
+
+            HtlTestFactory.Register<HtlTest_sprintf>("TreeTest_sprintf");
+            HtlTest_sprintf objNode = HtlTestFactory.CreateInstance<HtlTest_sprintf>("TreeTest_sprintf");
+            Assert.NotNull(objNode);
+            Assert.Same(objNode, HtlTestFactory.CreateInstance<HtlTest_sprintf>("TreeTest_sprintf"));
+            Assert.Null(HtlTestFactory.CreateInstance<HtlTest_sprintf>("TreeTest_none"));
+        }
+
+        [Fact]
+        public void FactoriesCreateByTypeName()
+        {
+            HtlBaseFactory.Register<TestObj01>("FactoryTest_first");
+            HtlBaseFactory.Register<TestObj02>("FactoryTest_first");
+            HtlBase objMade = HtlBaseFactory.CreateInstance("FactoryTest_first");
+            Assert.IsType<TestObj01>(objMade);
+            Assert.NotSame(objMade, HtlBaseFactory.CreateInstance("FactoryTest_first"));
+            Assert.Null(HtlBaseFactory.CreateInstance("FactoryTest_none"));
+
+            Assert.IsType<TestObj01>(HtlBaseCreator.Create<TestObj01>("FactoryTest_first"));
+            Assert.Null(HtlBaseCreator.Create<TestObj02>("FactoryTest_first"));
+            Assert.Equal(0, HtlBaseCreator.Create<int>("int"));
+        }
+    }
+}
