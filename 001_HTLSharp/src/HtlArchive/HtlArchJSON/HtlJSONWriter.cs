@@ -3,8 +3,8 @@ namespace HTLSharp.HtlArchive.HtlArchJSON
     /// <summary>
     /// A JSON writer that is simplified and HTL-specific - saves a given element tree as
     /// {"topname": ...}. An element with sub-elements becomes an object of its sub-elements, in
-    /// order; any other element becomes a string holding its value. As with XDL, attributes,
-    /// comments and processes are not written.
+    /// order; any other element becomes a string holding its value. Attributes, comments and
+    /// processes are not written: loads find item types through the m_strType members.
     /// </summary>
     public class HtlJSONWriter
     {
