@@ -208,5 +208,40 @@ namespace HtlSharpTests
             Assert.Equal(HtlObjectType.HtlUnknownType, HtlEnumConverter.HtlObjectType_FromString("no such type"));
             Assert.Equal(HtlArchNodeType.NODE, HtlEnumConverter.HtlArchNodeType_FromString("no such node"));
         }
+
+        [Fact]
+        public void ReadersKeepEveryAttributeAndRewriteTheSameXml()
+        {
+            string strDoc = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<!-- a note -->\n" +
+                "<shelf colour=\"red\" width=\"120\"><book lang=\"en\">One</book><book>Two</book></shelf>\n";
+            string strXdl = strDoc;
+            string strFirst = string.Empty;
+            string strSecond = string.Empty;
+            HtlElement objXml = new HtlElement();
+            HtlElement objXdl = new HtlElement();
+            HtlElement objAgain = new HtlElement();
+            HtlElementIndex objIndex = new HtlElementIndex();
+
+            Assert.Equal(1, new HtlXMLReader().LoadXMLTree(ref objXml, ref strDoc, ref objIndex));
+            Assert.Equal("red", objXml.GetAttribute("colour").Get_strValue());
+            Assert.Equal("120", objXml.GetAttribute("width").Get_strValue());
+            objIndex = new HtlElementIndex();
+            Assert.Equal(1, new HtlXDLReader().LoadXDLTree(ref objXdl, ref strXdl, ref objIndex));
+            foreach (HtlElement objRead in new[] { objXml, objXdl })
+            {
+                Assert.Equal("1.0", objRead.GetProcess(0).GetAttribute("version").Get_strValue());
+                Assert.Equal("utf-8", objRead.GetProcess(0).GetAttribute("encoding").Get_strValue());
+            }
+
+            objXml.Set_blnRootNode(true);
+            new HtlXMLWriter().SaveXMLTree(ref objXml, ref strFirst, true);
+            objIndex = new HtlElementIndex();
+            Assert.Equal(1, new HtlXMLReader().LoadXMLTree(ref objAgain, ref strFirst, ref objIndex));
+            objAgain.Set_blnRootNode(true);
+            new HtlXMLWriter().SaveXMLTree(ref objAgain, ref strSecond, true);
+            Assert.Equal(strFirst, strSecond);
+            Assert.Contains("encoding = \"utf-8\"", strSecond);
+            Assert.Contains("lang = \"en\"", strSecond);
+        }
     }
 }

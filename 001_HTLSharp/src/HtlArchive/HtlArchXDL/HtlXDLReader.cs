@@ -319,6 +319,7 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     }
 
 
+                    attribute = new JSONNameValuePair();
                     attribute.first = strInput.Substring(nameStart, nameEnd - nameStart + 1);
 
                     valueStart = FindNextQuote(ref strInput, valueStart);
@@ -859,6 +860,7 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     }
 
 
+                    attribute = new JSONNameValuePair();
                     attribute.first = strInput.Substring(nameStart, nameEnd - nameStart + 1);
 
                     // The value starts at the first quote after '='. It is closed by the next

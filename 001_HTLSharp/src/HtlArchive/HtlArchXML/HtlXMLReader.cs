@@ -314,6 +314,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
 
                     // With whitespace, the name includes that whitespace character, for example "x
                     // " for x = "1". CleanNameString then removes spaces and '=' signs.
+                    objXMLNameValue = new JSONNameValuePair();
                     objXMLNameValue.first = strInput.Substring(intNextNoneWS, intNextWS - intNextNoneWS + 1);
 
                     CleanNameString(ref objXMLNameValue.first);
@@ -1028,8 +1029,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
         }
 
         /// <summary>
-        /// Runs the same scan as LoadAttributes, but pairs go to m_ptrCurrProcess and names are not
-        /// passed through CleanNameString.
+        /// Runs the same scan as LoadAttributes, but pairs go to m_ptrCurrProcess.
         /// </summary>
         protected int LoadProcessAttributes(ref HtlElement ptrElement, ref string strInput, ref HtlElementIndex objCurrElementIndex)
         {
@@ -1120,7 +1120,9 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     if (intNextWS > intNextEq)
                         intNextWS = intNextEq - 1;
 
+                    objXMLNameValue = new JSONNameValuePair();
                     objXMLNameValue.first = strInput.Substring(intNextNoneWS, intNextWS - intNextNoneWS + 1);
+                    CleanNameString(ref objXMLNameValue.first);
 
                     intNextQuote = FindNextQuote(ref strInput, intNextEq);
                     if (intNextQuote < 0)
