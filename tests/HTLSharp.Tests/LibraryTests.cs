@@ -43,6 +43,7 @@ namespace HtlSharpTests
         public void GuidTextAndArchiveRoundTrips()
         {
             Assert.Equal("22EF908A-0000001F", new HtlGUID64(0x22EF908A, 0x1F).ToString());
+            Assert.Equal("0000ABCD-DEADBEEF", new HtlGUID64(0x0000ABCD, 0xDEADBEEF).ToString());
 
             AssertArchiveRoundTrip(new HtlGUID64(0x22EF908A, 0x1F), new HtlGUID64());
             AssertArchiveRoundTrip(new HtlGUID128(), new HtlGUID128());
@@ -63,6 +64,9 @@ namespace HtlSharpTests
 
                 HtlString objString = new HtlString();
                 object[] arrArgs = new object[10];
+                string strOut = string.Empty;
+                objString.sprintf(ref strOut, "%X|%08x|%04X", 255, 0xDEADBEEFu, -1);
+                Assert.Equal("FF|DEADBEEF|FFFFFFFF", strOut);
                 string strIn = "2345.1243, 987654, 123.334";
                 objString.sscanf(ref strIn, "%6.3f, %d, %4.2f", ref arrArgs);
                 Assert.Equal(987654, Convert.ToInt32(arrArgs[1]));

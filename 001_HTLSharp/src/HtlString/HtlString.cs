@@ -236,10 +236,11 @@ namespace HTLSharp.HtlString
 				if(tok.m_enmType == TokenTypes.THexadecimal && tok.m_chrType == 'x' )
 				{
 					// The hex width becomes the X precision: "%04x" gives "X4", so 255 prints
-					// "00FF", always in upper case. The argument must fit an Int32.
+					// "00FF", always in upper case. An int or uint prints its 32-bit pattern, so -1
+					// prints "FFFFFFFF"; with no width parsed, "%X" gives plain "X".
 					string strParamFmt = "X";
-					strParamFmt += Convert.ToString(tok.m_intDParam);
-					Int32 iVal = Convert.ToInt32(args[arg_count]);
+					if(tok.m_intDParam >= 0) { strParamFmt += Convert.ToString(tok.m_intDParam); }
+					Int32 iVal = unchecked((Int32)Convert.ToInt64(args[arg_count]));
 					tok.m_strValue = iVal.ToString(strParamFmt);
 					arg_count++;
 				}
