@@ -213,21 +213,28 @@ namespace HtlSharpTests
         public void ReadersKeepEveryAttributeAndRewriteTheSameXml()
         {
             string strDoc = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<!-- a note -->\n" +
-                "<shelf colour=\"red\" width=\"120\"><book lang=\"en\">One</book><book>Two</book></shelf>\n";
-            string strXdl = strDoc;
+                "<shelf colour=\"red\" width=\"120\"><book lang=\"en\">One</book><book>Two</book></shelf>";
+            // Nothing follows the last attribute names here, so no whitespace ends them.
+            string strXdl = "<?xml version=\"1.0\" encoding=\"utf-8\"?><shelf>One</shelf>";
+            string strLine = strXdl;
             string strFirst = string.Empty;
             string strSecond = string.Empty;
             HtlElement objXml = new HtlElement();
             HtlElement objXdl = new HtlElement();
             HtlElement objAgain = new HtlElement();
+            HtlElement objLine = new HtlElement();
             HtlElementIndex objIndex = new HtlElementIndex();
 
             Assert.Equal(1, new HtlXMLReader().LoadXMLTree(ref objXml, ref strDoc, ref objIndex));
             Assert.Equal("red", objXml.GetAttribute("colour").Get_strValue());
             Assert.Equal("120", objXml.GetAttribute("width").Get_strValue());
+            Assert.Equal("en", objXml.GetSubElement(0).GetAttribute("lang").Get_strValue());
+            Assert.Equal("Two", objXml.GetSubElement(1).Get_strValue());
             objIndex = new HtlElementIndex();
             Assert.Equal(1, new HtlXDLReader().LoadXDLTree(ref objXdl, ref strXdl, ref objIndex));
-            foreach (HtlElement objRead in new[] { objXml, objXdl })
+            objIndex = new HtlElementIndex();
+            Assert.Equal(1, new HtlXMLReader().LoadXMLTree(ref objLine, ref strLine, ref objIndex));
+            foreach (HtlElement objRead in new[] { objXml, objXdl, objLine })
             {
                 Assert.Equal("1.0", objRead.GetProcess(0).GetAttribute("version").Get_strValue());
                 Assert.Equal("utf-8", objRead.GetProcess(0).GetAttribute("encoding").Get_strValue());

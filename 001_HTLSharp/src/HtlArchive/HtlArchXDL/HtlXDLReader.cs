@@ -304,12 +304,8 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     }
 
                     nameEnd = FindNextWSChar(ref strInput, nameStart);
-                    if (nameEnd < 0)
-                    {
-                        return -1;
-                    }
 
-                    if (nameEnd > valueStart)
+                    if (nameEnd < 0 || nameEnd > valueStart)
                     {
                         nameEnd = valueStart - 1;
                     }
@@ -843,14 +839,10 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     }
 
                     nameEnd = FindNextWSChar(ref strInput, nameStart);
-                    if (nameEnd < 0)
-                    {
-                        return -1;
-                    }
 
                     // The name ends at the first whitespace or just before '=', whichever comes
                     // first, so both "v = '1'" and "v='1'" give "v".
-                    if (nameEnd > valueStart)
+                    if (nameEnd < 0 || nameEnd > valueStart)
                     {
                         nameEnd = valueStart - 1;
                     }

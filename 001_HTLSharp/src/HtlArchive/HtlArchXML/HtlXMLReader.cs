@@ -301,15 +301,10 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     }
 
                     intNextWS = FindNextWSChar(ref strInput, intNextNoneWS);
-                    if (intNextWS < 0)
-                    {
-                       // cannot equal -1
-                       return -1;
-                    }
 
                     // Without whitespace before '=', the name ends just before it. In x="1" at 5,
                     // '=' is at 6 and the name is the single character at 5.
-                    if (intNextWS > intNextEq)
+                    if (intNextWS < 0 || intNextWS > intNextEq)
                         intNextWS = intNextEq - 1;
 
                     // With whitespace, the name includes that whitespace character, for example "x
@@ -1111,13 +1106,8 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     }
 
                     intNextWS = FindNextWSChar(ref strInput, intNextNoneWS);
-                    if (intNextWS < 0)
-                    {
-                        // cannot equal -1
-                        return -1;
-                    }
 
-                    if (intNextWS > intNextEq)
+                    if (intNextWS < 0 || intNextWS > intNextEq)
                         intNextWS = intNextEq - 1;
 
                     objXMLNameValue = new JSONNameValuePair();
