@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using HTLSharp.HtlArchive;
 using HTLSharp.HtlArchive.HtlArchJSON;
 using HTLSharp.HtlArchive.HtlArchXDL;
@@ -43,6 +45,24 @@ namespace HtlSharpTests
             }
             Assert.Equal(strKey, objRead.m_strName);
             objLoad.Load(ref objRead, ref strKey);
+        }
+
+        /// <summary>
+        /// Reads strDoc with the XML or the XDL reader, failing if the read takes more than a few
+        /// seconds instead of hanging the run.
+        /// </summary>
+        private static HtlElement Read(bool blnXml, string strDoc)
+        {
+            HtlElement objTop = new HtlElement();
+            Task<int> objRead = Task.Run(() =>
+            {
+                HtlElementIndex objIndex = new HtlElementIndex();
+                return blnXml ? new HtlXMLReader().LoadXMLTree(ref objTop, ref strDoc, ref objIndex)
+                              : new HtlXDLReader().LoadXDLTree(ref objTop, ref strDoc, ref objIndex);
+            });
+            Assert.True(objRead.Wait(TimeSpan.FromSeconds(10)), "the read did not finish");
+            Assert.Equal(1, objRead.Result);
+            return objTop;
         }
 
         private static void AssertObj01(TestObj01 objExpected, TestObj01 objActual)
@@ -249,6 +269,27 @@ namespace HtlSharpTests
             Assert.Equal(strFirst, strSecond);
             Assert.Contains("encoding = \"utf-8\"", strSecond);
             Assert.Contains("lang = \"en\"", strSecond);
+
+            // The XDL writer and reader keep element attributes too.
+            string strXdlOut = string.Empty;
+            new HtlXDLWriter().SaveXDLTree(ref objXml, ref strXdlOut, true);
+            HtlElement objXdlBack = Read(false, strXdlOut);
+            Assert.Equal("red", objXdlBack.GetAttribute("colour").Get_strValue());
+            Assert.Equal("en", objXdlBack.GetSubElement(0).GetAttribute("lang").Get_strValue());
+
+            foreach (bool blnXml in new[] { true, false })
+            {
+                // A comment or process that fails to load before the top element is passed over.
+                Assert.Equal("x", Read(blnXml, "<!----><r>x</r>").Get_strValue());
+                Assert.Equal("x", Read(blnXml, "<?x?><r>x</r>").Get_strValue());
+                // Text with no close tag and no later '<' ends the element.
+                Assert.Equal("1", Read(blnXml, "<r><a>1</a>tail").GetSubElement(0).Get_strValue());
+                // A value ends at the quote that opened it, and an empty value stays empty.
+                HtlElement objQuotes = Read(blnXml, "<r a=\"it's\" b='say \"hi\"' c=\"\">x</r>");
+                Assert.Equal("it's", objQuotes.GetAttribute("a").Get_strValue());
+                Assert.Equal("say \"hi\"", objQuotes.GetAttribute("b").Get_strValue());
+                Assert.Equal(string.Empty, objQuotes.GetAttribute("c").Get_strValue());
+            }
         }
     }
 }

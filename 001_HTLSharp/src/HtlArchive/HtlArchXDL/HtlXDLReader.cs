@@ -69,6 +69,7 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                 intReturnVal = -1;
             }
 
+            intReturn = LoadAttributes(ref ptrElement, ref strInput, ref objCurrElementIndex);
             if (intReturn < 0)
             {
                 intReturnVal = -1;
@@ -329,7 +330,7 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     {
                         return 0; // no room for an ending quote
                     }
-                    valueEnd = FindNextQuote(ref strInput, valueStart + 1);
+                    valueEnd = FindNextChar(ref strInput, valueStart + 1, strInput[valueStart]);
 
                     if (valueEnd < 0)
                     {
@@ -440,6 +441,11 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                 HtlGlobal.HtlArchNodeType eNodeType = HTLSharp.HtlGlobal.HtlArchNodeType.NODE;
 
                 end = FindNextTagStart(ref strInput, curr, ref blnCloseTagFound);
+                if (end < 0)
+                {
+                    // No '<' is left, so the input ended without a close tag.
+                    break;
+                }
 
                 if (!blnCloseTagFound)
                 {
@@ -621,7 +627,7 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             {
                 // The text lies between start + 4 and end - 3 inclusive, so its length is end -
                 // start - 6. For example, "<!--xy-->" has start 0 and end 8, and yields "xy".
-                if (start + 4 < end - 3)
+                if (start + 4 <= end - 3)
                 {
                     HtlComment ptrComment = ptrElement.AddComment();
 
@@ -856,7 +862,7 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     attribute.first = strInput.Substring(nameStart, nameEnd - nameStart + 1);
 
                     // The value starts at the first quote after '='. It is closed by the next
-                    // quote of either kind.
+                    // quote of the same kind.
                     valueStart = FindNextQuote(ref strInput, valueStart);
 
                     // not finding the quote means no value stored
@@ -868,7 +874,7 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     {
                         return 0; // no room for an ending quote
                     }
-                    valueEnd = FindNextQuote(ref strInput, valueStart + 1);
+                    valueEnd = FindNextChar(ref strInput, valueStart + 1, strInput[valueStart]);
 
                     if (valueEnd < 0)
                     {

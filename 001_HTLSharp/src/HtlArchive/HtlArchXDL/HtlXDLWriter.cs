@@ -239,6 +239,7 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         /// </summary>
         protected int WriteOpenTag(ref HtlElement ptrElement, ref string strOutput, bool blnWithFormatting)
         {
+            int i = 0;
             int intAttributes = 0;
             bool blnNullTag = false;
             bool blnRootNode = false;
@@ -262,6 +263,20 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             //outputs the <elementname part in 
             strOutput = strOutput + "<";
             strOutput = strOutput + ptrElement.m_strName;
+
+            //write out the key / value pairs with the tag
+            if (intAttributes > 0)
+            {
+                for (i = 0; i < intAttributes; i++)
+                {
+                    strOutput = strOutput + " ";
+                    strOutput = strOutput + ptrElement.GetAttribute(i).m_strName;
+                    strOutput = strOutput + " = ";
+                    strOutput = strOutput + "\"";
+                    strOutput = strOutput + ptrElement.GetAttribute(i).Get_strValue();
+                    strOutput = strOutput + "\"";
+                }
+            }
 
             //output the part that checks to see if its a NULL tag or not
             if (blnNullTag)
@@ -373,27 +388,27 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     strOutput = strOutput + ptrProcess.GetAttribute(i).Get_strValue();
                     strOutput = strOutput + "\" ";
                 }
+            }
 
-                //get the value of the process
-                strTemp = ptrProcess.Get_strValue();
+            //get the value of the process
+            strTemp = ptrProcess.Get_strValue();
 
-                //check to see if there is anything which ISNT whitespace - if not, dont add this in
-                if (this.IsAllWhiteSpace(ref strTemp) == false && strTemp.Length > 0)
+            //check to see if there is anything which ISNT whitespace - if not, dont add this in
+            if (this.IsAllWhiteSpace(ref strTemp) == false && strTemp.Length > 0)
+            {
+                if (blnWithFormatting == true)
                 {
-                    if (blnWithFormatting == true)
-                    {
-                        strOutput = strOutput + "\r\n";
-                    }
-
-                    if (blnWithFormatting == true)
-                    {
-                        this.WriteIndent(ref strOutput, ptrProcess.m_intLevel);
-                    }
-
-                    //and write it as a value between open the open process tag, and the close process tag
-
-                    strOutput = strOutput + ptrProcess.Get_strValue();
+                    strOutput = strOutput + "\r\n";
                 }
+
+                if (blnWithFormatting == true)
+                {
+                    this.WriteIndent(ref strOutput, ptrProcess.m_intLevel);
+                }
+
+                //and write it as a value between open the open process tag, and the close process tag
+
+                strOutput = strOutput + ptrProcess.Get_strValue();
             }
 
             //and finish with the close bracket

@@ -135,7 +135,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                         intRetVal = LoadComment(ref ptrElement, ref strInput, ref objTempIndex);
                         if (intRetVal < 0)
                         {
-                            j = blnClosingBracketFound;
+                            j = blnClosingBracketFound + 1;
                         }
                         else
                         {
@@ -154,7 +154,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                         intRetVal = LoadProcess(ref ptrElement, ref strInput, ref objTempIndex);
                         if (intRetVal < 0)
                         {
-                            j = blnClosingBracketFound;
+                            j = blnClosingBracketFound + 1;
                         }
                         else
                         {
@@ -315,7 +315,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     CleanNameString(ref objXMLNameValue.first);
 
                     // The opening quote may be ' or ", and the value ends at the next quote of
-                    // either kind.
+                    // the same kind.
                     intNextQuote = FindNextQuote(ref strInput, intNextEq);
                     if (intNextQuote < 0)
                     {
@@ -338,7 +338,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     }
 
 
-                    intPos = FindNextQuote(ref strInput, intNextQuote + 1);
+                    intPos = FindNextChar(ref strInput, intNextQuote + 1, strInput[intNextQuote]);
                     if (intPos < 0)
                     {
                        // cannot equal -1
@@ -509,6 +509,11 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                 // either the start of a new tag
                 // or the end tag
                 intTestPos = FindNextTagStart(ref strInput, ref i, ref blnDone);
+                if (intTestPos < 0)
+                {
+                    // No '<' is left, so the input ended without a close tag.
+                    break;
+                }
 
                 // if blnDone is true then we have a closing tag
                 // of the same element again and can stop 
@@ -758,7 +763,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
 
                 // make sure we have data between the starting comment
                 // and the ending comment - don't assume there is none
-                if (j + 4 < i - 3)
+                if (j + 4 <= i - 3)
                 {
                     // create a comment subnode here 
                     // so that we are not adding Comments to the 
@@ -1136,7 +1141,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     }
 
 
-                    intPos = FindNextQuote(ref strInput, intNextQuote + 1);
+                    intPos = FindNextChar(ref strInput, intNextQuote + 1, strInput[intNextQuote]);
                     if (intPos < 0)
                     {
                         // cannot equal -1

@@ -377,26 +377,26 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     strOutput = strOutput + ptrProcess.GetAttribute(i).Get_strValue();
                     strOutput = strOutput + "\" ";
                 }
+            }
 
-                string strValue = string.Empty;
+            string strValue = string.Empty;
 
-                strValue = ptrProcess.Get_strValue();
-                if (!IsAllWhiteSpace(ref strValue) && strValue.Length > 0)
+            strValue = ptrProcess.Get_strValue();
+            if (!IsAllWhiteSpace(ref strValue) && strValue.Length > 0)
+            {
+
+                if (blnWithFormatting)
                 {
-
-                    if (blnWithFormatting)
-                    {
-                        strOutput = strOutput + "\r\n";
-                    }
-
-                    if (blnWithFormatting)
-                    {
-                        WriteIndent(ref strOutput, ptrProcess.m_intLevel);
-                    }
-
-                    strOutput = strOutput + ptrProcess.Get_strValue();
-
+                    strOutput = strOutput + "\r\n";
                 }
+
+                if (blnWithFormatting)
+                {
+                    WriteIndent(ref strOutput, ptrProcess.m_intLevel);
+                }
+
+                strOutput = strOutput + ptrProcess.Get_strValue();
+
             }
 
             strOutput = strOutput + "?>";
