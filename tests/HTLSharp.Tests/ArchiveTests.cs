@@ -26,7 +26,7 @@ namespace HtlSharpTests
             HtlElement objRead = new HtlElement();
             HtlElementIndex objIndex = new HtlElementIndex();
 
-            objSave.Save(ref objElement, ref strKey, true);
+            Assert.Equal(1, objSave.Save(ref objElement, ref strKey, true));
             objElement.UpdateIndexes();
             if (strFormat == "XML")
             {
@@ -44,7 +44,7 @@ namespace HtlSharpTests
                 Assert.Equal(1, new HtlJSONReader().LoadJSONTree(ref objRead, ref strDoc, ref objIndex));
             }
             Assert.Equal(strKey, objRead.m_strName);
-            objLoad.Load(ref objRead, ref strKey);
+            Assert.Equal(1, objLoad.Load(ref objRead, ref strKey));
         }
 
         /// <summary>
@@ -140,6 +140,12 @@ namespace HtlSharpTests
             HtlObject objLoad = new HtlObject();
             RoundTrip("XML", objSave, objLoad);
             Assert.Equal(objSave.m_objGUID.ToString(), objLoad.m_objGUID.ToString());
+
+            HtlBase objBase = new HtlBase();
+            HtlElement objNode = new HtlElement();
+            string strName = "base";
+            Assert.Equal(1, objBase.Save(ref objNode, ref strName, true));
+            Assert.Equal(1, objBase.Load(ref objNode, ref strName));
         }
 
         [Fact]

@@ -28,12 +28,12 @@ namespace HTLSharp.HtlBase
 
         public virtual int Save(ref HtlArchive.HtlElement ptrCurrNode, ref string strMemVarName, bool blnWithSubObjects)
         {
-            int ret = 0;
+            int ret = 1;
 
             // A null node writes nothing and returns 0.
             if (ptrCurrNode == null)
             {
-                return ret;
+                return 0;
             }
 
             ptrCurrNode.m_strName = strMemVarName;
@@ -50,17 +50,18 @@ namespace HTLSharp.HtlBase
 
         public virtual int Load(ref HtlArchive.HtlElement ptrCurrNode, ref string strMemVarName)
         {
-            int ret = 0;
+            int ret = 1;
 
             if (ptrCurrNode == null)
             {
-                return ret;
+                return 0;
             }
 
             string strObjType = string.Empty;
 
             ret &= HtlArchive.HtlMemVar.GetMemVar(ref ptrCurrNode, "m_objType", ref strObjType);
             m_objType = HtlEnumConverter.HtlObjectType_FromString(strObjType);
+            ret &= HtlArchive.HtlMemVar.GetMemVar(ref ptrCurrNode, "m_strType", ref this.m_strType);
 
             return (ret);
         }

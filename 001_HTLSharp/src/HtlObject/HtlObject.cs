@@ -14,8 +14,8 @@ namespace HTLSharp.HtlObject
 		//##########################################################
 		public override int Save(ref HTLSharp.HtlArchive.HtlElement ptrCurrNode, ref string strMemVarName, bool blnWithSubObjects)
 		{
-			// retCode starts at 0 and is combined with &=, so Save and Load always return 0.
-			Int32 retCode = 0;
+			// retCode starts at 1 and is combined with &=, so a 0 from the GUID gives 0.
+			Int32 retCode = 1;
 			// A null node writes nothing.
 			if ( ptrCurrNode == null ) { return 0; }
 			// Base state is handled first and the GUID second, and Load reads them in the same
@@ -28,7 +28,7 @@ namespace HTLSharp.HtlObject
 
 		public override int Load(ref HTLSharp.HtlArchive.HtlElement ptrCurrNode, ref string strMemVarName)
 		{
-			Int32 retCode = 0;
+			Int32 retCode = 1;
 			if ( ptrCurrNode == null ) { return 0; }
 			base.Load(ref ptrCurrNode, ref strMemVarName);
 			string loc = string.Empty;

@@ -54,7 +54,7 @@ namespace HtlTestSuite.HtlTestArchive
             Boolean blnWithSubObjects
             )
         {
-            Int32 intResult = 0;
+            Int32 intResult = 1;
             // With no node to write into, nothing is saved and 0 is returned.
             if (ptrCurrNode == null)
             {
@@ -81,7 +81,7 @@ namespace HtlTestSuite.HtlTestArchive
             ref String strMemVarName
             )
         {
-            Int32 intResult = 0;
+            Int32 intResult = 1;
             if (ptrCurrNode == null)
             {
                 return 0;
@@ -139,7 +139,7 @@ namespace HtlTestSuite.HtlTestArchive
             Boolean blnWithSubObjects
             )
         {
-            Int32 intResult = 0;
+            Int32 intResult = 1;
             if (ptrCurrNode == null)
             {
                 return 0;
@@ -167,7 +167,7 @@ namespace HtlTestSuite.HtlTestArchive
             ref String strMemVarName
             )
         {
-            Int32 intResult = 0;
+            Int32 intResult = 1;
             if (ptrCurrNode == null)
             {
                 return 0;
@@ -238,7 +238,7 @@ namespace HtlTestSuite.HtlTestArchive
             Boolean blnWithSubObjects
             )
         {
-            Int32 intResult = 0;
+            Int32 intResult = 1;
             if (ptrCurrNode == null)
             {
                 return 0;
@@ -267,7 +267,7 @@ namespace HtlTestSuite.HtlTestArchive
             ref String strMemVarName
             )
         {
-            Int32 intResult = 0;
+            Int32 intResult = 1;
             if (ptrCurrNode == null)
             {
                 return 0;
@@ -345,7 +345,7 @@ namespace HtlTestSuite.HtlTestArchive
             Boolean blnWithSubObjects
             )
         {
-            Int32 intResult = 0;
+            Int32 intResult = 1;
             if (ptrCurrNode == null)
             {
                 return 0;
@@ -374,7 +374,7 @@ namespace HtlTestSuite.HtlTestArchive
             ref String strMemVarName
             )
         {
-            Int32 intResult = 0;
+            Int32 intResult = 1;
             if (ptrCurrNode == null)
             {
                 return 0;
@@ -442,7 +442,7 @@ namespace HtlTestSuite.HtlTestArchive
             Boolean blnWithSubObjects
             )
         {
-            Int32 intResult = 0;
+            Int32 intResult = 1;
             if (ptrCurrNode == null)
             {
                 return 0;
@@ -471,7 +471,7 @@ namespace HtlTestSuite.HtlTestArchive
             ref String strMemVarName
             )
         {
-            Int32 intResult = 0;
+            Int32 intResult = 1;
             if (ptrCurrNode == null)
             {
                 return 0;
