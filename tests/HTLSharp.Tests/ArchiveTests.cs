@@ -6,6 +6,7 @@ using HTLSharp.HtlArchive.HtlArchXDL;
 using HTLSharp.HtlArchive.HtlArchXML;
 using HTLSharp.HtlBase;
 using HTLSharp.HtlGlobal;
+using HTLSharp.HtlGUID;
 using HTLSharp.HtlObject;
 using HtlTestSuite.HtlTestArchive;
 using Xunit;
@@ -48,6 +49,14 @@ namespace HtlSharpTests
         }
 
         /// <summary>
+        /// An item type that only its m_strType names, where the JSON form has no "T" attribute.
+        /// </summary>
+        private class ChildObj : TestObj01
+        {
+            public ChildObj() { m_strType = "ChildObj"; }
+        }
+
+        /// <summary>
         /// Reads strDoc with the XML or the XDL reader, failing if the read takes more than a few
         /// seconds instead of hanging the run.
         /// </summary>
@@ -84,6 +93,8 @@ namespace HtlSharpTests
         {
             // As the suite's SetupTest does, so the containers can create their items by name.
             HtlBaseFactory.Register<TestObj01>("TestObj01");
+            HtlBaseFactory.Register<ChildObj>("ChildObj");
+            TestObj01 objChild = new ChildObj();
 
             TestObj01 obj01 = new TestObj01();
             TestObj01 obj01Load = new TestObj01();
@@ -108,16 +119,20 @@ namespace HtlSharpTests
             TestObj03Vector obj03 = new TestObj03Vector();
             TestObj03Vector obj03Load = new TestObj03Vector();
             obj03Load.m_arrObjs.Clear();
+            obj03.m_arrObjs.PushBack(objChild);
             RoundTrip(strFormat, obj03, obj03Load);
-            Assert.Equal(2, obj03Load.m_arrObjs.Size());
+            Assert.Equal(3, obj03Load.m_arrObjs.Size());
+            Assert.IsType<ChildObj>(obj03Load.m_arrObjs.At(2));
             AssertObj01(obj03.m_arrObjs.At(0), obj03Load.m_arrObjs.At(0));
             AssertObj01(obj03.m_arrObjs.At(1), obj03Load.m_arrObjs.At(1));
 
             TestObj04Map obj04 = new TestObj04Map();
             TestObj04Map obj04Load = new TestObj04Map();
             obj04Load.m_arrObjs.Clear();
+            obj04.m_arrObjs.Insert(new HtlGUID256(), ref objChild);
             RoundTrip(strFormat, obj04, obj04Load);
-            Assert.Equal(2, obj04Load.m_arrObjs.Size());
+            Assert.Equal(3, obj04Load.m_arrObjs.Size());
+            Assert.IsType<ChildObj>(obj04Load.m_arrObjs.At(2));
             for (int i = 0; i < 2; i++)
             {
                 Assert.Equal(obj04.m_arrObjs.AtKey(i).ToString(), obj04Load.m_arrObjs.AtKey(i).ToString());
@@ -127,8 +142,10 @@ namespace HtlSharpTests
             TestObj05Queue obj05 = new TestObj05Queue();
             TestObj05Queue obj05Load = new TestObj05Queue();
             obj05Load.m_arrObjs.Clear();
+            obj05.m_arrObjs.Enqueue(objChild);
             RoundTrip(strFormat, obj05, obj05Load);
-            Assert.Equal(2, obj05Load.m_arrObjs.Size());
+            Assert.Equal(3, obj05Load.m_arrObjs.Size());
+            Assert.IsType<ChildObj>(obj05Load.m_arrObjs.At(2));
             AssertObj01(obj05.m_arrObjs.At(0), obj05Load.m_arrObjs.At(0));
             AssertObj01(obj05.m_arrObjs.At(1), obj05Load.m_arrObjs.At(1));
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using HTLSharp.HtlContainer;
@@ -57,6 +58,18 @@ namespace HtlSharpTests
             objVector.Erase(1);
             objVector.RemoveAt(-1);
             Assert.Equal(1, objVector.Size());
+
+            // A failed call leaves the vector's lock free: the next call does not wait out its
+            // one-second timeout.
+            HtlVector<TDataVector> objEmpty = new HtlVector<TDataVector>();
+            objEmpty.PopBack();
+            Assert.Equal(0, objEmpty.Size());
+            objEmpty.PushBack(NewData(1));
+            objEmpty.PushBack(NewData(2));
+            Assert.Throws<InvalidOperationException>(() => objEmpty.Sort());
+            Stopwatch objWatch = Stopwatch.StartNew();
+            objEmpty.PushBack(NewData(3));
+            Assert.True(objWatch.ElapsedMilliseconds < 500, "PushBack waited for a lock left taken");
 
             HtlQueue<TDataQueue> objQueue = new HtlQueue<TDataQueue>();
             Assert.Null(objQueue.Dequeue());

@@ -236,6 +236,7 @@ namespace HTLSharp.HtlContainer
                             HtlElement subNode = node.GetSubElement("m_objValue");
 
                             str0 = node.m_strName; // i.e. IT_5
+                            str1 = String.Empty;
                             attrib = subNode.GetAttribute("T");
                             if (attrib != null)
                             {

@@ -223,6 +223,7 @@ namespace HTLSharp.HtlContainer
                         if (node != null)
                         {
                             str0 = node.m_strName; // i.e. IT_5
+                            str1 = String.Empty;
                             attrib = node.GetAttribute("T");
                             if (attrib != null)
                             {

@@ -50,10 +50,9 @@ namespace HTLSharp.HtlContainer
             HtlGUID128 k = new HtlGUID128();
             k.CreateGUID();
             m_lock.Lock(ref k);
-            // On an empty list, RemoveAt(-1) throws ArgumentOutOfRangeException while the lock is
-            // held.
+            // An empty list is left as it is and does not throw.
             int len = m_list.Count;
-            m_list.RemoveAt(len - 1);
+            if (len > 0) m_list.RemoveAt(len - 1);
             m_lock.Unlock(ref k);
         }
 
@@ -69,7 +68,8 @@ namespace HTLSharp.HtlContainer
             k.CreateGUID();
             m_lock.Lock(ref k);
             int len = m_list.Count;
-            m_list.RemoveAt(index);
+            // The list may have shrunk since the check above, so the index is checked again here.
+            if (index < len) m_list.RemoveAt(index);
             m_lock.Unlock(ref k);
         }
 
@@ -83,7 +83,8 @@ namespace HTLSharp.HtlContainer
             k.CreateGUID();
             m_lock.Lock(ref k);
             int len = m_list.Count;
-            m_list.RemoveAt(index);
+            // The list may have shrunk since the check above, so the index is checked again here.
+            if (index < len) m_list.RemoveAt(index);
             m_lock.Unlock(ref k);
         }
 
@@ -130,9 +131,15 @@ namespace HTLSharp.HtlContainer
             k.CreateGUID();
             m_lock.Lock(ref k);
             // Uses the default comparer. It throws InvalidOperationException when T has no
-            // comparison of its own.
-            m_list.Sort();
-            m_lock.Unlock(ref k);
+            // comparison of its own, and the lock is still released.
+            try
+            {
+                m_list.Sort();
+            }
+            finally
+            {
+                m_lock.Unlock(ref k);
+            }
         }
 
         public void Sort(Comparison<T> comparer)
@@ -140,8 +147,14 @@ namespace HTLSharp.HtlContainer
             HtlGUID128 k = new HtlGUID128();
             k.CreateGUID();
             m_lock.Lock(ref k);
-            m_list.Sort(comparer);
-            m_lock.Unlock(ref k);
+            try
+            {
+                m_list.Sort(comparer);
+            }
+            finally
+            {
+                m_lock.Unlock(ref k);
+            }
         }
 
         public void Sort(IComparer<T> comparer)
@@ -149,8 +162,14 @@ namespace HTLSharp.HtlContainer
             HtlGUID128 k = new HtlGUID128();
             k.CreateGUID();
             m_lock.Lock(ref k);
-            m_list.Sort(comparer);
-            m_lock.Unlock(ref k);
+            try
+            {
+                m_list.Sort(comparer);
+            }
+            finally
+            {
+                m_lock.Unlock(ref k);
+            }
         }
 
         public void Sort(int index, int count, IComparer<T> comparer)
@@ -159,8 +178,14 @@ namespace HTLSharp.HtlContainer
             k.CreateGUID();
             m_lock.Lock(ref k);
             // index and count must describe a range inside the list. Otherwise List.Sort throws.
-            m_list.Sort(index, count, comparer);
-            m_lock.Unlock(ref k);
+            try
+            {
+                m_list.Sort(index, count, comparer);
+            }
+            finally
+            {
+                m_lock.Unlock(ref k);
+            }
         }
 
         /// <summary>
@@ -233,6 +258,7 @@ namespace HTLSharp.HtlContainer
                         if (node != null)
                         {
                             str0 = node.m_strName; // i.e. IT_5
+                            str1 = String.Empty;
                             attrib = node.GetAttribute("T");
                             if (attrib != null)
                             {
