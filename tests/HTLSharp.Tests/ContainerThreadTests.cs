@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using HTLSharp.HtlContainer;
 using HTLSharp.HtlGUID;
+using HTLSharp.HtlThread;
 using HtlTestSuite.HtlTestContainer;
 using HtlTestSuite.HtlTestThread;
 using Xunit;
@@ -90,6 +91,17 @@ namespace HtlSharpTests
         [Fact]
         public void LockNodesCollectEveryRecord()
         {
+            // Unlocking leaves the caller's ID as it was.
+            HtlGUID128 objID = new HtlGUID128();
+            string strID = objID.ToString();
+            HtlMutex objMutex = new HtlMutex();
+            objMutex.Lock(ref objID);
+            objMutex.Unlock(ref objID);
+            HtlSpinLock objSpin = new HtlSpinLock();
+            objSpin.Lock(ref objID);
+            objSpin.Unlock(ref objID);
+            Assert.Equal(strID, objID.ToString());
+
             for (int intRound = 0; intRound < 20; intRound++)
             {
                 HtlTestMutex objMutexNode = new HtlTestMutex();

@@ -14,17 +14,18 @@ namespace HTLSharp.HtlThread
 		// ====================================================================
 		public HtlThreadData()
 		{
-			// Clear nulls the ID, so a new GUID must be created after it for each instance to get
+			// Clear drops the ID, so a new GUID must be created after it for each instance to get
 			// its own ID.
 			Clear();
-			m_objTGUID.CreateGUID();
+			m_objTGUID = new HtlGUID128();
 			return;
 		}
 		// ====================================================================
 		public void Clear()
 		{
-			// Clear leaves m_objPriority as it is.
-			m_objTGUID.SetNull();
+			// Clear leaves m_objPriority as it is. The ID is dropped, not nulled in place, because
+			// the object held may be the ID object a caller passed to Lock.
+			m_objTGUID = null;
 			m_ptrWinHandle = 0;
 			m_ptrWinAddr = 0;
 			m_objState = HtlThreadState.ThreadStopped;
