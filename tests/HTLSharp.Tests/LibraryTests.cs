@@ -29,6 +29,28 @@ namespace HtlSharpTests
 
             HtlExponential objExponential = new HtlExponential();
             Assert.All(Enumerable.Range(0, 5000).Select(i => objExponential.next()), x => Assert.True(x >= 0.0));
+
+            // Each integer of a range, the end values included, comes up about equally often.
+            int[] arrCounts = new int[4];
+            for (int i = 0; i < 30000; i++) { arrCounts[objUniform.intNextAB(1, 3)]++; }
+            Assert.All(arrCounts.Skip(1), n => Assert.InRange(n, 9000, 11000));
+
+            // The stream index comes from the uniform draw, whatever values the distribution has.
+            objGaussian.m_dblMean = 1000.0;
+            Assert.InRange(objGaussian.nextStream(), 950.0, 1050.0);
+
+            // With beta = 1 + alpha/e the samples have mean alpha.
+            HtlGamma objGamma = new HtlGamma();
+            objGamma.m_dblAlpha = 0.5;
+            objGamma.m_dblBeta = 1.0 + 0.5 / Math.E;
+            Assert.InRange(Enumerable.Range(0, 20000).Average(i => objGamma.next()), 0.47, 0.53);
+
+            // A set seed gives the Mersenne Twister sequence of its first state word, here the
+            // low 32 bits of 2^30 * 999999999999.
+            HtlMersenneGenerator objMersenne = new HtlMersenneGenerator();
+            objMersenne.Set_dblSeed(0.5);
+            Assert.Equal(1288940985u, (uint)(objMersenne.next() * 4294967296.0));
+            Assert.Equal(1291244094u, (uint)(objMersenne.next() * 4294967296.0));
         }
 
         private static void AssertArchiveRoundTrip<T>(T objGuid, T objLoaded) where T : HtlBase

@@ -27,7 +27,7 @@ namespace HTLSharp.HtlRandNumGen
 				double sum = m_dblBeta * x0;
 				if(sum > 1.0)
 				{
-					y = -1.0 * Math.Log( (m_dblBeta - x1)/m_dblAlpha );
+					y = -1.0 * Math.Log( (m_dblBeta - sum)/m_dblAlpha );
 					if(x1 <= Math.Pow(y, m_dblAlpha - 1.0) ) { b1 = true; }
 				}
 				else

@@ -20,8 +20,9 @@ namespace HTLSharp.HtlRandNumGen
 		public override void initialize()
 		{
 			seedRand(); //seed number-seedState stored here
-			// Only the low 32 bits of the scaled seed become the first state word.
-			UInt64 i = (UInt64)(m_dblSeed * 999999999999f);
+			// The seed is scaled in UInt64 arithmetic, which wraps, and only the low 32 bits of the
+			// scaled seed become the first state word.
+			UInt64 i = (UInt64)m_dblSeed * 999999999999UL;
 			state[0] = i & 0xFFFFFFFF; 
 			for (int j = 1; j < n; j++)
 			{
@@ -33,6 +34,19 @@ namespace HTLSharp.HtlRandNumGen
 			// Setting p to n makes the first next() regenerate the whole state.
 			p = n; // force gen_state() to be called for next random number
 			nextStream();
+		}
+		//----------------------------------------------------------
+		public override void Set_dblSeed(double dblNum)
+		{
+			// The base only stores the seed, so the state is rebuilt from it as in initialize.
+			if(dblNum > 1.0 || dblNum < 0.0) { return; }
+			base.Set_dblSeed(dblNum);
+			state[0] = ((UInt64)m_dblSeed * 999999999999UL) & 0xFFFFFFFF;
+			for (int j = 1; j < n; j++)
+			{
+				state[j] = (1812433253 * (state[j-1] ^ (state[j-1] >> 30)) + (UInt64)(j)) & 0xFFFFFFFF;
+			}
+			p = n;
 		}
 		//----------------------------------------------------------
 		public override double next()
@@ -61,7 +75,7 @@ namespace HTLSharp.HtlRandNumGen
 		//----------------------------------------------------------
 		private UInt64 twist(UInt64 u, UInt64 v)
 		{
-  			return ((u & 0x80000000UL) | (v & 0x7FFFFFFFUL)) >> 1 ^ ( (v & 1UL) == 0UL ? 0x9908b0dfUL : 0x0UL );
+  			return ((u & 0x80000000UL) | (v & 0x7FFFFFFFUL)) >> 1 ^ ( (v & 1UL) != 0UL ? 0x9908b0dfUL : 0x0UL );
 		}
 		//----------------------------------------------------------
 	}

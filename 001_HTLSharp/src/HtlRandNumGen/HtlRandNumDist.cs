@@ -35,9 +35,9 @@ namespace HTLSharp.HtlRandNumGen
 		//----------------------------------------------------------
 		public double nextStream()
 		{
-			// Draws through the virtual next(), so the buffer holds this distribution's values.
-			// The index is drawn before the buffer is refilled.
-			Int32 i = (Int32)(next() * 128);
+			// The buffer is filled through the virtual next(), so it holds this distribution's
+			// values. The index is drawn from the generator's uniform before the buffer is refilled.
+			Int32 i = (Int32)(m_ptrRNG.next() * 128);
 			for(Int32 j = 0; j < 128; j++)
 			{
 				m_arrDblBuffer[j] = next();
@@ -59,9 +59,9 @@ namespace HTLSharp.HtlRandNumGen
 		public Int32 intNextAB(Int32 A, Int32 B)
 		{
 			double x0 = next();
-			// Rounding halves the chance of each end value. For [1, 3], 1 and 3 each come up a
-			// quarter of the time and 2 half the time.
-			Int32 x1 = Convert.ToInt32(Math.Round(x0 * (B - A) + A));
+			// Each of the B - A + 1 integers takes an equal share of [0, 1). For [1, 3], each comes
+			// up a third of the time.
+			Int32 x1 = Convert.ToInt32(Math.Floor(x0 * (B - A + 1) + A));
 			return x1;
 		}
 		//gets a number on the range [A, B]
