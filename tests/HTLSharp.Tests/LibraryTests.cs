@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Threading.Tasks;
 using HTLSharp.HtlArchive;
 using HTLSharp.HtlBase;
 using HTLSharp.HtlGUID;
@@ -98,6 +99,37 @@ namespace HtlSharpTests
                 strIn = "FF420A-0044";
                 objString.sscanf(ref strIn, "%02X%02X%02X-%04X", ref arrArgs);
                 Assert.Equal(new[] { 255, 66, 10, 68 }, arrArgs.Take(4).Select(x => Convert.ToInt32(x)));
+
+                // "%%" prints one '%', a '%' before plain text or at the end is no specifier, and
+                // neither swallows the text after it.
+                Task<string> objPrint = Task.Run(() =>
+                {
+                    string strText = string.Empty;
+                    objString.sprintf(ref strText, "%d%% done, 5% left at 100%", 95);
+                    return strText;
+                });
+                Assert.True(objPrint.Wait(TimeSpan.FromSeconds(10)), "sprintf did not finish");
+                Assert.Equal("95% done, 5 left at 100", objPrint.Result);
+
+                // Hex with no width reads the run of hex digits, %d reads a sign, and a float
+                // width needs no precision.
+                strIn = "ff,1A,-42,2.5";
+                objString.sscanf(ref strIn, "%x,%X,%d,%10f", ref arrArgs);
+                Assert.Equal(new object[] { 255, 26, -42, 2.5 }, arrArgs.Take(4));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = objOld;
+            }
+
+            // A dotted decimal reads the same under a culture with a decimal comma.
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                object[] arrArgs = new object[1];
+                string strIn = "2.5";
+                new HtlString().sscanf(ref strIn, "%4.1f", ref arrArgs);
+                Assert.Equal(2.5, arrArgs[0]);
             }
             finally
             {

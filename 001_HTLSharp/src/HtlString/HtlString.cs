@@ -64,10 +64,16 @@ namespace HTLSharp.HtlString
 			// "%05d" sets zero padding, m_intDParam 5, m_strValue "%05d", and m_iend at the 'd'.
 			HtlToken tok = new HtlToken();
 			Int32 i = 0, j = 0, flen = format.Length;
-			if(istart+1 >= flen) { return tok; }
+			// A '%' that ends the format is a token of its own, as when no letter follows it.
+			if(istart+1 >= flen) { tok.m_istart = istart; tok.m_iend = istart; return tok; }
 			tok.m_istart = istart;
 			for(i = istart+1; i < flen; i++)
 			{
+				// "%%" is a literal '%'. Only digits, '.', '-', '+' and the l modifier may stand between
+				// '%' and its letter, so any other character ends the scan and the text after it is
+				// kept.
+				if(format[i] == '%' && i == istart+1) { tok.m_strValue = "%"; tok.m_enmType = TokenTypes.TString; tok.m_iend = i; return tok; }
+				if(!Char.IsDigit(format[i]) && ".-+lLuUdDfFxX".IndexOf(format[i]) < 0) { break; }
 				// Zero padding is decided only by the character right after '%'.
 				if(format[istart+1] == '0') { tok.m_blnZeroPad = true; }
 				if(format[i] == '.') { tok.m_idecimal = i; }
@@ -114,8 +120,12 @@ namespace HTLSharp.HtlString
 						{
 							string strFParam0 = format.Substring(istart+1, (i-(istart+1)) );
 							tok.m_sngFParam = Convert.ToSingle(strFParam0);
-							string strIParam0 = format.Substring( tok.m_idecimal + 1, (i-(tok.m_idecimal+1)) );
-							tok.m_intNumDec = Convert.ToInt16(strIParam0);
+							// A width with no '.' after it, as in "%10f", leaves m_intNumDec at -1.
+							if(tok.m_idecimal >= 0)
+							{
+								string strIParam0 = format.Substring( tok.m_idecimal + 1, (i-(tok.m_idecimal+1)) );
+								tok.m_intNumDec = Convert.ToInt16(strIParam0);
+							}
 						}
 						tok.m_strValue = format.Substring(istart, (i - istart + 1) );
 						tok.m_enmType = TokenTypes.TFloat; 
@@ -250,16 +260,16 @@ namespace HTLSharp.HtlString
 		//----------------------------------------------------------------------
 		protected void ExtractInteger(ref string strIn, ref HtlToken tok, ref Int32 cursor, ref object retObj)
 		{
-			// Reads the run of digits and '.' that starts at the cursor and moves the cursor past
-			// it. Convert.ToUInt32 throws FormatException if the run is empty or contains '.', and
-			// a leading '-' ends the run at once.
+			// Reads the run of digits and '.' that starts at the cursor, with a leading '-' for a
+			// 'd' token, and moves the cursor past it. A 'd' run is read as Int32 and a 'u' run as
+			// UInt32; the conversion throws FormatException if the run is empty or contains '.'.
 			Int32 i = 0, j = 0;
 			Int32 retCursor = 0;
 			Int32 dpCursor = cursor, cpCursor = cursor;
 			j = strIn.Count();
 			for(i = dpCursor; i < j; i++)
 			{
-				if(strIn[i] == '.' || Char.IsDigit(strIn[i]))
+				if(strIn[i] == '.' || Char.IsDigit(strIn[i]) || (i == dpCursor && strIn[i] == '-' && tok.m_chrSigned == 'd'))
 				{
 					continue;
 				}
@@ -275,22 +285,23 @@ namespace HTLSharp.HtlString
 				cpCursor = (j-1);
 			}
 			string strB0 = strIn.Substring(dpCursor, ( (cpCursor - dpCursor) + 1) );
-			retObj = Convert.ToUInt32(strB0);
+			if(tok.m_chrSigned == 'd') { retObj = Convert.ToInt32(strB0); } else { retObj = Convert.ToUInt32(strB0); }
 			cursor = cpCursor + 1;
 			return;
 		}
 		//----------------------------------------------------------------------
 		protected void ExtractFloat(ref string strIn, ref HtlToken tok, ref Int32 cursor, ref object retObj)
 		{
-			// Uses the same scan as ExtractInteger but parses with the current culture. For
-			// example, "3.25abc" gives 3.25 and leaves the cursor on 'a'.
+			// Uses the same scan as ExtractInteger, a leading '-' included, and parses with the
+			// invariant culture, so '.' is the decimal point. For example, "3.25abc" gives 3.25
+			// and leaves the cursor on 'a'.
 			Int32 i = 0, j = 0;
 			Int32 retCursor = 0;
 			Int32 dpCursor = cursor, cpCursor = cursor;
 			j = strIn.Count();
 			for(i = dpCursor; i < j; i++)
 			{
-				if(strIn[i] == '.' || Char.IsDigit(strIn[i]))
+				if(strIn[i] == '.' || Char.IsDigit(strIn[i]) || (i == dpCursor && strIn[i] == '-'))
 				{
 					continue;
 				}
@@ -305,21 +316,24 @@ namespace HTLSharp.HtlString
 				cpCursor = (j-1);
 			}
 			string strB0 = strIn.Substring(dpCursor, ( (cpCursor - dpCursor) + 1) );
-			retObj = Convert.ToDouble(strB0);
+			retObj = Convert.ToDouble(strB0, CultureInfo.InvariantCulture);
 			cursor = cpCursor + 1;
 		}
 		//----------------------------------------------------------------------
 		protected void ExtractHexidecimal(ref string strIn, ref HtlToken tok, ref Int32 cursor, ref object retObj)
 		{
 			// Takes exactly the format width in characters. "%04x" on "00ff" yields 255 and
-			// advances four characters; input shorter than the width makes Substring throw.
+			// advances four characters; input shorter than the width makes Substring throw. With no
+			// width parsed, the run of hex digits at the cursor is taken.
 			Int32 dpCursor = cursor, cpCursor = cursor;
 			Int32 i = 0, j = 0;
 			j = strIn.Count();
-			string strB0 = strIn.Substring(dpCursor, tok.m_intDParam );
+			Int32 intWidth = tok.m_intDParam;
+			if(intWidth < 0) { for(i = dpCursor; i < j && Char.IsAsciiHexDigit(strIn[i]); i++) { } intWidth = i - dpCursor; }
+			string strB0 = strIn.Substring(dpCursor, intWidth );
 			int hexValue = int.Parse(strB0, System.Globalization.NumberStyles.AllowHexSpecifier);
 			retObj = hexValue;
-			cursor = dpCursor + tok.m_intDParam;
+			cursor = dpCursor + intWidth;
 		}
 		//----------------------------------------------------------------------
 		public void sscanf(ref string strIn, string format, ref object[] args)
