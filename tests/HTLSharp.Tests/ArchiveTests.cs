@@ -245,6 +245,18 @@ namespace HtlSharpTests
             objIdx2.m_lngZ = 4;
             Assert.False(objIdx1 == objIdx2);
             Assert.True(objIdx1 != objIdx2);
+            Assert.False(objIdx1.Equals(objIdx2));
+            // Indexes order by X first, then Y, then Z.
+            Htl3DIndex objIdx3 = new Htl3DIndex { m_lngX = 2, m_lngY = 0, m_lngZ = 0 };
+            Assert.True(objIdx1 < objIdx3 && objIdx1 <= objIdx3 && objIdx3 > objIdx1 && objIdx3 >= objIdx1);
+            Assert.False(objIdx3 < objIdx1 || objIdx3 <= objIdx1 || objIdx1 > objIdx3 || objIdx1 >= objIdx3);
+            Htl2DIndex obj2D1 = new Htl2DIndex { m_lngX = 1, m_lngY = 5 };
+            Htl2DIndex obj2D2 = new Htl2DIndex { m_lngX = 1, m_lngY = 6 };
+            Assert.False(obj2D1.Equals(obj2D2));
+            obj2D2.m_lngX = 2;
+            obj2D2.m_lngY = 0;
+            Assert.True(obj2D1 < obj2D2 && obj2D1 <= obj2D2 && obj2D2 > obj2D1 && obj2D2 >= obj2D1);
+            Assert.False(obj2D2 < obj2D1 || obj2D2 <= obj2D1 || obj2D1 > obj2D2 || obj2D1 >= obj2D2);
 
             string strType = HtlEnumConverter.HtlObjectType_ToString(HtlObjectType.HTL_USER_OBJECT_01);
             Assert.Equal(HtlObjectType.HTL_USER_OBJECT_01, HtlEnumConverter.HtlObjectType_FromString(strType));

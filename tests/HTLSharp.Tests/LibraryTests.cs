@@ -159,6 +159,7 @@ namespace HtlSharpTests
             objRoot.AddNode(ref objBad);
             Assert.Equal(0, objRoot.PerformTest());
             Assert.Equal(0, new FixedNode("failing", 0).PerformTest());
+            Assert.Equal(0, new FixedNode("negative", -1).PerformTest());
 
             Assert.Same(objBad, objRoot.GetNode("bad"));
             Assert.Same(objOne, objRoot.GetNode(0));
@@ -185,6 +186,9 @@ namespace HtlSharpTests
             Assert.IsType<TestObj01>(objMade);
             Assert.NotSame(objMade, HtlBaseFactory.CreateInstance("FactoryTest_first"));
             Assert.Null(HtlBaseFactory.CreateInstance("FactoryTest_none"));
+            TestObj01 objChanged = HtlBaseFactory.CreateInstance<TestObj01>("FactoryTest_first");
+            objChanged.m_myInt01 = -5;
+            Assert.Equal(150, HtlBaseFactory.CreateInstance<TestObj01>("FactoryTest_first").m_myInt01);
 
             Assert.IsType<TestObj01>(HtlBaseCreator.Create<TestObj01>("FactoryTest_first"));
             Assert.Null(HtlBaseCreator.Create<TestObj02>("FactoryTest_first"));

@@ -24,7 +24,7 @@ namespace HTLSharp.HtlBase
                 return false;
             }
 
-            return (this.m_lngX == compareTo.m_lngX);
+            return (this == compareTo);
         }
 
         public override int GetHashCode()
@@ -70,9 +70,14 @@ namespace HTLSharp.HtlBase
 
         public static bool operator <=(Htl2DIndex ptrLHS, Htl2DIndex ptrRHS)
         {
-            if (ptrLHS.m_lngX <= ptrRHS.m_lngX)
+            if (ptrLHS.m_lngX < ptrRHS.m_lngX)
             {
                 return true;
+            }
+
+            if (ptrLHS.m_lngX != ptrRHS.m_lngX)
+            {
+                return false;
             }
 
             if (ptrLHS.m_lngY <= ptrRHS.m_lngY)
@@ -85,9 +90,14 @@ namespace HTLSharp.HtlBase
 
         public static bool operator >=(Htl2DIndex ptrLHS, Htl2DIndex ptrRHS)
         {
-            if (ptrLHS.m_lngX >= ptrRHS.m_lngX)
+            if (ptrLHS.m_lngX > ptrRHS.m_lngX)
             {
                 return true;
+            }
+
+            if (ptrLHS.m_lngX != ptrRHS.m_lngX)
+            {
+                return false;
             }
 
             if (ptrLHS.m_lngY >= ptrRHS.m_lngY)
@@ -105,6 +115,11 @@ namespace HTLSharp.HtlBase
                 return true;
             }
 
+            if (ptrLHS.m_lngX != ptrRHS.m_lngX)
+            {
+                return false;
+            }
+
             if (ptrLHS.m_lngY < ptrRHS.m_lngY)
             {
                 return true;
@@ -118,6 +133,11 @@ namespace HTLSharp.HtlBase
             if (ptrLHS.m_lngX > ptrRHS.m_lngX)
             {
                 return true;
+            }
+
+            if (ptrLHS.m_lngX != ptrRHS.m_lngX)
+            {
+                return false;
             }
 
             if (ptrLHS.m_lngY > ptrRHS.m_lngY)

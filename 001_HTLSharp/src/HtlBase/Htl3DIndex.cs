@@ -26,7 +26,7 @@ namespace HTLSharp.HtlBase
                 return false;
             }
 
-            return (this.m_lngX == compareTo.m_lngX);
+            return (this == compareTo);
         }
 
         public override int GetHashCode()
@@ -85,14 +85,24 @@ namespace HTLSharp.HtlBase
 
         public static bool operator <=(Htl3DIndex ptrLHS, Htl3DIndex ptrRHS)
         {
-            if (ptrLHS.m_lngX <= ptrRHS.m_lngX)
+            if (ptrLHS.m_lngX < ptrRHS.m_lngX)
             {
                 return true;
             }
 
-            if (ptrLHS.m_lngY <= ptrRHS.m_lngY)
+            if (ptrLHS.m_lngX != ptrRHS.m_lngX)
+            {
+                return false;
+            }
+
+            if (ptrLHS.m_lngY < ptrRHS.m_lngY)
             {
                 return true;
+            }
+
+            if (ptrLHS.m_lngY != ptrRHS.m_lngY)
+            {
+                return false;
             }
 
             if (ptrLHS.m_lngZ <= ptrRHS.m_lngZ)
@@ -105,14 +115,24 @@ namespace HTLSharp.HtlBase
 
         public static bool operator >=(Htl3DIndex ptrLHS, Htl3DIndex ptrRHS)
         {
-            if (ptrLHS.m_lngX >= ptrRHS.m_lngX)
+            if (ptrLHS.m_lngX > ptrRHS.m_lngX)
             {
                 return true;
             }
 
-            if (ptrLHS.m_lngY >= ptrRHS.m_lngY)
+            if (ptrLHS.m_lngX != ptrRHS.m_lngX)
+            {
+                return false;
+            }
+
+            if (ptrLHS.m_lngY > ptrRHS.m_lngY)
             {
                 return true;
+            }
+
+            if (ptrLHS.m_lngY != ptrRHS.m_lngY)
+            {
+                return false;
             }
 
             if (ptrLHS.m_lngZ >= ptrRHS.m_lngZ)
@@ -130,9 +150,19 @@ namespace HTLSharp.HtlBase
                 return true;
             }
 
+            if (ptrLHS.m_lngX != ptrRHS.m_lngX)
+            {
+                return false;
+            }
+
             if (ptrLHS.m_lngY < ptrRHS.m_lngY)
             {
                 return true;
+            }
+
+            if (ptrLHS.m_lngY != ptrRHS.m_lngY)
+            {
+                return false;
             }
 
             if (ptrLHS.m_lngZ < ptrRHS.m_lngZ)
@@ -150,9 +180,19 @@ namespace HTLSharp.HtlBase
                 return true;
             }
 
+            if (ptrLHS.m_lngX != ptrRHS.m_lngX)
+            {
+                return false;
+            }
+
             if (ptrLHS.m_lngY > ptrRHS.m_lngY)
             {
                 return true;
+            }
+
+            if (ptrLHS.m_lngY != ptrRHS.m_lngY)
+            {
+                return false;
             }
 
             if (ptrLHS.m_lngZ > ptrRHS.m_lngZ)

@@ -40,9 +40,10 @@ namespace HTLSharp.HtlBase
             if (m_singletons.ContainsKey(name))
             {
                 Console.WriteLine("Item found");
-                // Returns the registered instance itself, so changes made through it are seen by
-                // later lookups. Throws InvalidCastException if it is not a T.
-                T t = (T)(m_singletons[name]);
+                // As above, each call returns a new shallow copy of the registered prototype, so
+                // changes made through it leave the prototype as it was. Throws
+                // InvalidCastException if it is not a T.
+                T t = (T)(m_singletons[name].Clone());
                 return t;
             }
 

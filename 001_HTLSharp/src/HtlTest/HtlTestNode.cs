@@ -124,14 +124,14 @@ namespace HTLSharp.HtlTest
 		{
 			// Results are combined with bitwise AND starting from 1, so the total is 1 only if
 			// every stage and every child returns an odd value. For example, stages returning 1,
-			// 1, 1, 1, 3 give 1, while any 0 or 2 gives 0. The base stages return 0, so a node
-			// that overrides none of them yields 0.
+			// 1, 1, 1, 3 give 1, while any 0, 2 or negative failure code gives 0. The base stages
+			// return 0, so a node that overrides none of them yields 0.
 			Int32 intRetCode = 1;
-			intRetCode &= SetupTest();
-			intRetCode &= PreProcessTest();
-			intRetCode &= RunTest();
-			intRetCode &= PostProcessTest();
-			intRetCode &= ClearTest();
+			intRetCode &= Math.Max(SetupTest(), 0);
+			intRetCode &= Math.Max(PreProcessTest(), 0);
+			intRetCode &= Math.Max(RunTest(), 0);
+			intRetCode &= Math.Max(PostProcessTest(), 0);
+			intRetCode &= Math.Max(ClearTest(), 0);
 			Int32 iCount = 0;
 			Int32 intCountM = m_arrPtrNodes.Count;
 			// Children run after this node's ClearTest. All stages and all siblings still run
