@@ -52,6 +52,9 @@ namespace HtlSharpTests
             objMersenne.Set_dblSeed(0.5);
             Assert.Equal(1288940985u, (uint)(objMersenne.next() * 4294967296.0));
             Assert.Equal(1291244094u, (uint)(objMersenne.next() * 4294967296.0));
+            // Random seeds give different sequences.
+            double dblFirst = new HtlMersenneGenerator().next();
+            Assert.NotEqual(dblFirst, new HtlMersenneGenerator().next());
         }
 
         private static void AssertArchiveRoundTrip<T>(T objGuid, T objLoaded) where T : HtlBase
