@@ -770,7 +770,7 @@ namespace HTLSharp.HtlArchive
         public static HtlBase.HtlBase ConvertValue_HtlBase<T>(T value) where T : HtlBase.HtlBase
         {
             // An upcast that cannot fail; a null value gives null.
-            return (HtlBase.HtlBase)value;
+            return value;
         }
 
 

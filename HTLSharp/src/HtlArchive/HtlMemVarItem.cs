@@ -393,49 +393,49 @@ namespace HTLSharp.HtlArchive
 
         public int SetDefaultVal(ref short objItem)
         {
-            objItem =(short) 0;
+            objItem = 0;
             return 1;
         }
 
         public int SetDefaultVal(ref ushort objItem)
         {
-            objItem = (ushort)0;
+            objItem = 0;
             return 1;
         }
 
         public int SetDefaultVal(ref int objItem)
         {
-            objItem = (int)0;
+            objItem = 0;
             return 1;
         }
 
         public int SetDefaultVal(ref uint objItem)
         {
-            objItem = (uint)0;
+            objItem = 0;
             return 1;
         }
 
         public int SetDefaultVal(ref long objItem)
         {
-            objItem = (long)0;
+            objItem = 0;
             return 1;
         }
 
         public int SetDefaultVal(ref ulong objItem)
         {
-            objItem = (ulong)0;
+            objItem = 0;
             return 1;
         }
 
         public int SetDefaultVal(ref float objItem)
         {
-            objItem = (float)0;
+            objItem = 0;
             return 1;
         }
 
         public int SetDefaultVal(ref double objItem)
         {
-            objItem = (double)0;
+            objItem = 0;
             return 1;
         }
     }

@@ -16,7 +16,7 @@ namespace HTLSharp.HtlBase
         public static HtlBase CreateInstance<T>() where T: HtlBase, new()
         {
             T t = new T();
-            return (HtlBase)t;
+            return t;
         }
 
         public object Clone()
@@ -38,7 +38,7 @@ namespace HTLSharp.HtlBase
 
             ptrCurrNode.m_strName = strMemVarName;
 
-            string strObjType = (string)m_objType.ToString();
+            string strObjType = m_objType.ToString();
             // The type is written both as node attributes and, below, as member variables.
             HtlArchive.HtlMemVarItem.SetAttribTypeInfo(ref ptrCurrNode, ref this.m_strType, ref strObjType);
 

@@ -47,7 +47,7 @@ namespace HTLSharp.HtlBase
                 return t;
             }
 
-            return (T)null;
+            return null;
         }
     }
 

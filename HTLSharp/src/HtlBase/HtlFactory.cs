@@ -37,22 +37,22 @@ public class HtlFactory<T>  where T: HtlBase, new()
 
 namespace HTLSharp.HtlArchive {
 public class HtlAttribute: HtlNode {
-public HtlAttribute() : base((HtlNode)null) {}
+public HtlAttribute() : base(null) {}
 public HtlAttribute(HtlNode ptrParent) : base(ptrParent) {}
 }
 
 public class HtlComment: HtlNode {
-public HtlComment() : base((HtlNode)null) {}
+public HtlComment() : base(null) {}
 public HtlComment(HtlNode ptrParent) : base(ptrParent) {}
 }
 
 public class HtlDocument: HtlElement {
-public HtlDocument() : base((HtlNode)null) {}
+public HtlDocument() : base(null) {}
 public HtlDocument(HtlNode ptrParent) : base(ptrParent) {}
 }
 
 public class HtlProcess: HtlElement {
-public HtlProcess() : base((HtlNode)null) {}
+public HtlProcess() : base(null) {}
 public HtlProcess(HtlNode ptrParent) : base(ptrParent) {}
 }
 }

@@ -53,7 +53,7 @@ namespace HTLSharp.HtlRandNumGen
 			Int32 i = HtlRandNumGenerator.m_seedGen.Next(); 
 			// Random.Next returns 0 to Int32.MaxValue - 1, so the seed is never negative, though
 			// it may be 0.
-			m_dblSeed = (Int32)i;
+			m_dblSeed = i;
 			return;
 		}
 		//----------------------------------------------------------

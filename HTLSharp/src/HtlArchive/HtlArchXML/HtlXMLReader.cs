@@ -122,7 +122,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
 
                 // Each pass looks for the next '<' from j; any text before it is passed over.
                 blnClosingBracketFound = FindNextChar(ref strInput, j, '<');
-                if (blnClosingBracketFound < ((int)strInput.Length) && blnClosingBracketFound >= 0)
+                if (blnClosingBracketFound < strInput.Length && blnClosingBracketFound >= 0)
                 {
                     // see if we are on a new element
                     if (IsNodeComment(ref strInput,blnClosingBracketFound))
@@ -172,7 +172,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                        // The first '>' after the '<' ends the tag, so attribute values may not
                        // contain '>'.
                        blnEndFound = FindNextChar(ref strInput, blnClosingBracketFound, '>');
-                       if(blnEndFound < ((int)strInput.Length) && blnEndFound > 0)
+                       if(blnEndFound < strInput.Length && blnEndFound > 0)
                        {
                            // A '/' just before this '>' marks a self-closing element.
                            objCurrElementIndex.m_intOpenTagEndPos = blnEndFound;
@@ -289,7 +289,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                 // Whitespace and the characters ? \ / ! < > are skipped, so the '/' of "/>" never
                 // starts a name.
                 intNextNoneWS = FindNextNWSLChar(ref strInput, i+1);
-                if (intNextNoneWS >= 0 && intNextNoneWS < objCurrElementIndex.m_intOpenTagEndPos && intNextNoneWS < ((int)strInput.Length))
+                if (intNextNoneWS >= 0 && intNextNoneWS < objCurrElementIndex.m_intOpenTagEndPos && intNextNoneWS < strInput.Length)
                 {
                     // This search and the ones below are not bounded by the tag end, so they can
                     // reach into later text.
@@ -329,7 +329,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     // now that we have the quote we need to make sure we are not
                     // at the end of the element otherwise we will just not
                     // push back the pair since there is no value
-                    if ((intNextQuote + 1) >= ((int)strInput.Length))
+                    if ((intNextQuote + 1) >= strInput.Length)
                     {
                         // return 0 because we are at the end of the element
                         // and exit the loop at zero to make sure we don't
@@ -639,7 +639,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     if (objCurrElementIndex.m_intCloseTagEndPos < 0)
                     {
                         // if there is no close tag then the size of the input is the last char
-                        objCurrElementIndex.m_intCloseTagEndPos = ((int)strInput.Length) - 1;
+                        objCurrElementIndex.m_intCloseTagEndPos = strInput.Length - 1;
                     }
                     return 1; // if we get a closing tag we are done, so return
                 }
@@ -707,7 +707,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             // but the 4-character length is enough to safely end the if
             // statement because after this comes the <> match up which will
             // also catch malformed comments and any other bad xml
-            if (j+3 < ((int)strInput.Length))
+            if (j+3 < strInput.Length)
             {
                 if (strInput[j] == '<' && strInput[j+1] == '!' && strInput[j+2] == '-' && strInput[j+3] == '-')
                 {
@@ -854,7 +854,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             // but the 2-character length is enough to safely end the if
             // statement because after this comes the <> match up which will
             // also catch malformed comments and any other bad xml
-            if (j + 1 < ((int)strInput.Length))
+            if (j + 1 < strInput.Length)
             {
                 if (strInput[j] == '<' && strInput[j + 1] == '?')
                 {
@@ -951,7 +951,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             while (j < strInput.Length)
             {
                 int blnClosingBracketFound = FindNextChar(ref strInput, j, '<');
-                if (blnClosingBracketFound + 1 < ((int)strInput.Length) && blnClosingBracketFound >= 0)
+                if (blnClosingBracketFound + 1 < strInput.Length && blnClosingBracketFound >= 0)
                 {
                     // see if we are on a process tag
                     if (strInput[blnClosingBracketFound] == '<' && strInput[blnClosingBracketFound + 1] == '?')
@@ -1101,7 +1101,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             while (i < objCurrElementIndex.m_intOpenTagEndPos)
             {
                 intNextNoneWS = FindNextNWSLChar(ref strInput, i + 1);
-                if (intNextNoneWS >= 0 && intNextNoneWS < objCurrElementIndex.m_intOpenTagEndPos && intNextNoneWS < ((int)strInput.Length))
+                if (intNextNoneWS >= 0 && intNextNoneWS < objCurrElementIndex.m_intOpenTagEndPos && intNextNoneWS < strInput.Length)
                 {
                     intNextEq = FindNextChar(ref strInput, intNextNoneWS, '=');
                     if (intNextEq < 0)
@@ -1132,7 +1132,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     // now that we have the quote we need to make sure we are not
                     // at the end of the element otherwise we will just not
                     // push back the pair since there is no value
-                    if ((intNextQuote + 1) >= ((int)strInput.Length))
+                    if ((intNextQuote + 1) >= strInput.Length)
                     {
                         // return 0 because we are at the end of the element
                         // and exit the loop at zero to make sure we don't
@@ -1232,7 +1232,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     // test for the "/" to make sure we don't miss the close tags with this test
                     // so we need to set a bool option to say whether we are looking at a close
                     // tag or not - such that the Load XML can stop loading sometime soon
-                    if ((i + 1) < ((int)strInput.Length))
+                    if ((i + 1) < strInput.Length)
                     {
                         if (strInput[i + 1] == '/')
                         {
@@ -1388,7 +1388,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             // shows the string.length() index of the nonexistant 4th
             // or in the case of non-comment nodes 2nd+ charactes
 
-            if (intStartPos + 3 < ((int)strInput.Length))
+            if (intStartPos + 3 < strInput.Length)
             {
                 if (strInput[intStartPos] == '<' && strInput[intStartPos + 1] == '!' && strInput[intStartPos + 2] == '-' && strInput[intStartPos + 3] == '-')
                 {
@@ -1420,7 +1420,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             // this should not crash our xml files
 
             // same as above for reasono behind intStartPos + 1 is correct
-            if (intStartPos + 1 < ((int)strInput.Length))
+            if (intStartPos + 1 < strInput.Length)
             {
                 if (strInput[intStartPos] == '<' && strInput[intStartPos + 1] == '?')
                 {
@@ -1445,7 +1445,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
         /// </summary>
         protected Boolean IsNodeElement(ref string strInput, int intStartPos)
         {
-            if (intStartPos + 1 < ((int)strInput.Length))
+            if (intStartPos + 1 < strInput.Length)
             {
                 if (strInput[intStartPos] == '<' && strInput[intStartPos + 1] != '?' && strInput[intStartPos + 1] != '!' && strInput[intStartPos + 1] != '\\' &&
                     strInput[intStartPos + 1] != '/' && strInput[intStartPos + 1] != '<' && strInput[intStartPos + 1] != '>')
