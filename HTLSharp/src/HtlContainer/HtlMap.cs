@@ -153,7 +153,6 @@ namespace HTLSharp.HtlContainer
         /// </summary>
         public override int Save(ref HtlArchive.HtlElement ptrCurrNode, ref string strMemVarName, bool blnWithSubObjects)
         {
-            int intRet = 0;
             if (ptrCurrNode == null) return 0;
 
             string strDim = "1"; // by index 
@@ -208,7 +207,7 @@ namespace HTLSharp.HtlContainer
             int intRet = 0;
             if (ptrCurrNode == null) return 0;
 
-            int intLoadRet = 0, i, n;
+            int i, n;
             string str0, str1, str2;
             HtlElement node = null;
             HtlAttribute attrib = null;
@@ -218,7 +217,6 @@ namespace HTLSharp.HtlContainer
                 str1 = String.Empty;
 
                 intRet = 1;
-                intLoadRet = 1;
 
                 // The map is cleared first, so loaded entries replace the contents instead of
                 // merging with them.

@@ -172,7 +172,6 @@ namespace HTLSharp.HtlGUID
                 }
 
                 HtlString.HtlString str = new HtlString.HtlString();
-                string tmp = str.NewEmptyString();
                 object[] args = new object[8];
 
                 // "22ef908a-fcca428c"
@@ -247,7 +246,6 @@ namespace HTLSharp.HtlGUID
                 }
 
                 HtlString.HtlString str = new HtlString.HtlString();
-                string tmp = str.NewEmptyString();
                 object[] args = new object[8];
 
                 // "22ef908a-fcca428c"

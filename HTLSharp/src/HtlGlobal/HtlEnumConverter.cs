@@ -9,9 +9,7 @@ namespace HTLSharp.HtlGlobal
         /// </summary>
         public static string HtlObjectType_ToString(HtlObjectType var)
         {
-            string str = "HtlUnknownType";
-            str = var.ToString();
-            return str;
+            return var.ToString();
         }
 
         public static HtlObjectType HtlObjectType_FromString(string strVal)
@@ -24,9 +22,7 @@ namespace HTLSharp.HtlGlobal
 
         public static string HtlLockMode_ToString(HtlLockMode var)
         {
-            string str = "ScopedLock";
-            str = var.ToString();
-            return str;
+            return var.ToString();
         }
 
         public static HtlLockMode HtlLockMode_FromString(string strVal)
@@ -38,9 +34,7 @@ namespace HTLSharp.HtlGlobal
 
         public static string HtlArchNodeType_ToString(HtlArchNodeType var)
         {
-            string str = "NODE";
-            str = var.ToString();
-            return str;
+            return var.ToString();
         }
 
         public static HtlArchNodeType HtlArchNodeType_FromString(string strVal)

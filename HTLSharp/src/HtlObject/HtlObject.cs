@@ -31,7 +31,6 @@ namespace HTLSharp.HtlObject
 			Int32 retCode = 1;
 			if ( ptrCurrNode == null ) { return 0; }
 			base.Load(ref ptrCurrNode, ref strMemVarName);
-			string loc = string.Empty;
 			retCode &= HTLSharp.HtlArchive.HtlMemVar.GetMemVar< HTLSharp.HtlGUID.HtlGUID128 >( ref ptrCurrNode, "m_objGUID", ref m_objGUID);
 			return retCode;
 		}

@@ -15,7 +15,7 @@ namespace HTLSharp.HtlString
 		{
 			return Int32.TryParse(input, out int n);
 		}
-		public string NewEmptyString() { string newStr = string.Empty; return newStr; }
+		public string NewEmptyString() { return string.Empty; }
 
 		//----------------------------------------------------------------------
 		public class HtlToken
@@ -63,7 +63,7 @@ namespace HTLSharp.HtlString
 			// Scans forward from the '%' to the first u, d, f or x in either case. For example,
 			// "%05d" sets zero padding, m_intDParam 5, m_strValue "%05d", and m_iend at the 'd'.
 			HtlToken tok = new HtlToken();
-			Int32 i = 0, j = 0, flen = format.Length;
+			Int32 i = 0, flen = format.Length;
 			// A '%' that ends the format is a token of its own, as when no letter follows it.
 			if(istart+1 >= flen) { tok.m_istart = istart; tok.m_iend = istart; return tok; }
 			tok.m_istart = istart;
@@ -158,7 +158,7 @@ namespace HTLSharp.HtlString
 		{
 			// Literal text runs up to, but not including, the next '%' or the end of the format.
 			HtlToken tok = new HtlToken();
-			Int32 i = 0, j = 0, flen = format.Length;
+			Int32 i = 0, flen = format.Length;
 			if(istart >= flen) { return tok; }
 			tok.m_istart = istart;
 			for(i = (istart+1); i < flen; i++)
@@ -264,7 +264,6 @@ namespace HTLSharp.HtlString
 			// 'd' token, and moves the cursor past it. A 'd' run is read as Int32 and a 'u' run as
 			// UInt32; the conversion throws FormatException if the run is empty or contains '.'.
 			Int32 i = 0, j = 0;
-			Int32 retCursor = 0;
 			Int32 dpCursor = cursor, cpCursor = cursor;
 			j = strIn.Count();
 			for(i = dpCursor; i < j; i++)
@@ -296,7 +295,6 @@ namespace HTLSharp.HtlString
 			// invariant culture, so '.' is the decimal point. For example, "3.25abc" gives 3.25
 			// and leaves the cursor on 'a'.
 			Int32 i = 0, j = 0;
-			Int32 retCursor = 0;
 			Int32 dpCursor = cursor, cpCursor = cursor;
 			j = strIn.Count();
 			for(i = dpCursor; i < j; i++)

@@ -112,12 +112,10 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         protected int LoadOpenTag(ref HtlElement ptrElement, ref string strInput, ref HtlGlobal.HtlElementIndex objCurrElementIndex, ref bool blnNullElementReturn)
         {
             int intReturn = 0;
-            int intReturnVal = 0;
             int start = 0;
             int end = 0;
             int num = 0;
             string strTemp = string.Empty;
-            HtlGlobal.HtlArchNodeType eNodeType = HTLSharp.HtlGlobal.HtlArchNodeType.NODE;
 
             blnNullElementReturn = false;
 
@@ -134,8 +132,6 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     //if its a comment node, then instantiate an XDLComment object, and load that
                     if (IsNodeComment(ref strInput, end))
                     {
-                        eNodeType = HTLSharp.HtlGlobal.HtlArchNodeType.COMMENT;
-
                         HtlGlobal.HtlElementIndex tmpIndex = new HTLSharp.HtlGlobal.HtlElementIndex();
 
                         tmpIndex.m_intOpenTagStartPos = end;
@@ -159,8 +155,6 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     //else if its a process node, then instantiate an XDLProcess object, and load that
                     else if (IsNodeProcess(ref strInput, end))
                     {
-                        eNodeType = HTLSharp.HtlGlobal.HtlArchNodeType.PROCESS;
-
                         HtlGlobal.HtlElementIndex tmpIndex = new HTLSharp.HtlGlobal.HtlElementIndex();
 
                         tmpIndex.m_intOpenTagStartPos = end;
@@ -181,8 +175,6 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     //else if its an element node, then instantiate an XDLElement object, and load that
                     else if (IsNodeElement(ref strInput, end))
                     {
-                        eNodeType = HTLSharp.HtlGlobal.HtlArchNodeType.ELEMENT;
-
                         //this should always exist as its a part of the element class
                         objCurrElementIndex.m_intOpenTagStartPos = end;
 
@@ -275,7 +267,6 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         /// </summary>
         protected int LoadAttributes(ref HtlElement ptrElement, ref string strInput, ref HtlGlobal.HtlElementIndex objCurrElementIndex)
         {
-            string strTemp = string.Empty;
             int i = 0;
             int nameEnd = 0;
             int nameStart = 0;
@@ -387,10 +378,6 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             string strTemp = string.Empty;
             int valueStart = 0;
             int end = 0;
-            JSONNameValuePair attribute = new JSONNameValuePair();
-
-            HtlAttribute attrib = null;
-            HtlContainer.HtlVector<JSONNameValuePair> ptrTempList = new HtlContainer.HtlVector<JSONNameValuePair>();
 
             end = objCurrElementIndex.m_intOpenTagEndPos;
 
@@ -418,7 +405,6 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         protected int LoadSubNodes(ref HtlElement ptrElement, ref string strInput, ref HtlGlobal.HtlElementIndex objCurrElementIndex)
         {
             int intReturn = 0;
-            string strTemp = string.Empty;
             int end = 0;
             int curr = 0;
             int num = 0;
@@ -735,7 +721,6 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             int end = 0;
             int num = 0;
             string strTemp = string.Empty;
-            HtlGlobal.HtlArchNodeType eNodeType = HTLSharp.HtlGlobal.HtlArchNodeType.NODE;
 
             start = objCurrElementIndex.m_intOpenTagStartPos;
 
@@ -812,7 +797,6 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         /// </summary>
         protected int LoadProcessAttributes(ref HtlElement ptrElement, ref string strInput, ref HtlGlobal.HtlElementIndex objCurrElementIndex)
         {
-            string strTemp = string.Empty;
             int i = 0;
             int nameEnd = 0;
             int nameStart = 0;

@@ -68,20 +68,16 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             // Writes ptrElement and everything below it, appending to strOutput. Returns -1 if any
             // part failed, and 1 otherwise.
             int i = 0;
-            int intAttributes = 0;
             int intComments = 0;
             int intProcesses = 0;
             int intSubelements = 0;
             int returnValue = 1;
             int intTemp = 0;
             bool blnNullTag = false;
-            bool blnRootNode = false;
             bool blnContentOnly = false;
 
-            blnRootNode = ptrElement.IsRootNode();
             blnNullTag = ptrElement.IsNullNode();
 
-            intAttributes = ptrElement.CountAttributes();
             intComments = ptrElement.CountComments();
             intProcesses = ptrElement.CountProcesses();
             intSubelements = ptrElement.CountSubElements();
@@ -297,7 +293,6 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         protected int WriteValue(ref HtlElement ptrElement, ref string strOutput, bool blnWithFormatting)
         {
             string strTemp = string.Empty;
-            string strIndent = string.Empty;
 
             //get the value of the element - this is usually whats stored inbetween the open tag and close tag
             strTemp = ptrElement.Get_strValue();
@@ -328,8 +323,6 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         /// </summary>
         protected int WriteComment(ref HtlComment ptrComment, ref string strOutput, bool blnWithFormatting)
         {
-            string strTemp = string.Empty;
-
             //first lets add a line break
             if (blnWithFormatting == true)
             {
@@ -446,7 +439,6 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         /// </summary>
         protected bool IsAllWhiteSpace(ref string strInput)
         {
-            bool blnReturnValue = false;
             int i;
             int intLength = strInput.Length;
 

@@ -21,7 +21,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
         {
             int intRes;
             bool blnNullElementReturn = false;
-            string strTagName = string.Empty;
             string strTestVal = string.Empty;
             int intRetVal = 1;
 
@@ -107,7 +106,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             int blnEndFound;
             int intWSL;
             string strTagName = string.Empty;
-            HtlArchNodeType intNodeType = HtlArchNodeType.NODE;
 
             blnNullElementReturn = false;
 
@@ -127,8 +125,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     // see if we are on a new element
                     if (IsNodeComment(ref strInput,blnClosingBracketFound))
                     {        
-                        intNodeType = HtlArchNodeType.COMMENT;
-
                         HtlElementIndex objTempIndex = new HtlElementIndex();
                         objTempIndex.m_intOpenTagStartPos = blnClosingBracketFound;
 
@@ -147,7 +143,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     // reset j to see if it is a process node
                     else if(IsNodeProcess(ref strInput, blnClosingBracketFound))
                     {
-                        intNodeType = HtlArchNodeType.PROCESS;
                         HtlElementIndex objTempIndex = new HtlElementIndex();
                         objTempIndex.m_intOpenTagStartPos = blnClosingBracketFound;
 
@@ -164,8 +159,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     }
                     else if(IsNodeElement(ref strInput, blnClosingBracketFound))
                     {
-                       intNodeType = HtlArchNodeType.ELEMENT;
-
                        // The start moves to the '<' actually found, which may lie past the
                        // position passed in.
                        objCurrElementIndex.m_intOpenTagStartPos = blnClosingBracketFound;
@@ -267,7 +260,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             // ^intOpenTagEndPos
 
             
-            string strName = string.Empty;
             int i;
             int intNextNoneWS;
             int intPos;
@@ -412,9 +404,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
         {
             string strName = string.Empty;
             int intNextNonWS;
-            HtlAttribute objAttr = null;
-            JSONNameValuePair objXMLNameValue = new JSONNameValuePair();
-            HtlVector<JSONNameValuePair> aryXMLNameValue = new HtlVector<JSONNameValuePair>();
 
             intNextNonWS = objCurrElementIndex.m_intOpenTagEndPos;
             int tester = FindNextChar(ref strInput, intNextNonWS, '<');
@@ -479,7 +468,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             //////////////////////////////////////////////////////////////////////
 
             int intRetVal;
-            string strTagName = string.Empty;
             int intInputLength;
             int i;
             int intTestPos;
@@ -840,7 +828,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             //
             //////////////////////////////////////////////////////////////////////
 
-            string strValue = string.Empty;
             int intRetVal = 1;
 
             // we could be a process tag too - We must see if this tag is
@@ -941,7 +928,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             int intWSL;
             string strTagName = string.Empty;
             int blnProcessEndFound;
-            HtlArchNodeType intNodeType = HtlArchNodeType.NODE;
 
             int j = 0;
 
@@ -1075,7 +1061,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             // the intOpenTagEndPos but we know that the end of the
             // Process tag is the close > tag
 
-            string strName;
             int i;
             int intNextNoneWS;
             int intPos;

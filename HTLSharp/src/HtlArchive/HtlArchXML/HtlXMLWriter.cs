@@ -61,24 +61,18 @@ namespace HTLSharp.HtlArchive.HtlArchXML
         {
             int i;
             int intRes;
-            int intAttrs;
             int intComments;
             int intProcesses;
             int intSubElements;
             bool blnIsNullNode = false;
-            bool blnIamRoot = false;
             bool blnIamAValuedPair = false;
             int intRetVal = 1;
 
 
-            // see if this is the root element
-            blnIamRoot = ptrElement.IsRootNode();
-            
             // see if this is a null element
             blnIsNullNode = ptrElement.IsNullNode();
 
             // count stuff
-            intAttrs = ptrElement.CountAttributes();
             intComments = ptrElement.CountComments();
             intProcesses = ptrElement.CountProcesses();
             intSubElements = ptrElement.CountSubElements();
@@ -287,7 +281,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
 
             // check for our formatted value first
             string strValue = string.Empty;
-            string strIndentString = string.Empty;
 
             strValue = ptrElement.Get_strValue();
             // Empty or whitespace-only values are not written, so whitespace read between tags
@@ -320,8 +313,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
         /// </summary>
         protected int WriteComment(ref HtlComment ptrComment, ref string strOutput, bool blnWithFormatting)
         {
-            string strIndent = string.Empty;
-
             if (blnWithFormatting)
             {
                 strOutput = strOutput + "\r\n";
@@ -347,7 +338,6 @@ namespace HTLSharp.HtlArchive.HtlArchXML
         protected int WriteProcess(ref HtlProcess ptrProcess, ref string strOutput, bool blnWithFormatting)
         {
             int i, intAttrs;
-            string strIndent = string.Empty;
 
 
 
