@@ -115,7 +115,6 @@ namespace HtlTestSuite.HtlTestContainer
             TDataMap outdata = null;
             bool retval =  m_map04.Find(temp_ID, ref outdata);
             m_map04.Remove(temp_ID);
-            TDataMap outdata1 = null;
             bool rteval1 = m_map04.Find(temp_ID, ref outdata);
             return 1;
         }
@@ -146,11 +145,10 @@ namespace HtlTestSuite.HtlTestContainer
             int iSize = ptr.m_map01.Size();
             for (i = 0; i < iSize; i++)
             {
-                HtlTestSuite.HtlTestContainer.TDataMap temp = new HtlTestSuite.HtlTestContainer.TDataMap();
                 HtlGUID128 temp_ID = ptr.m_map01.AtKey(i);
                 // Each value is cloned, so m_mapfinal never shares record objects with the source
                 // maps, but the same key instance is reused.
-                temp = (HtlTestSuite.HtlTestContainer.TDataMap)ptr.m_map01.At(i).Clone();
+                HtlTestSuite.HtlTestContainer.TDataMap temp = (HtlTestSuite.HtlTestContainer.TDataMap)ptr.m_map01.At(i).Clone();
                 ptr.m_mapfinal.Insert(temp_ID, ref temp);
             }
         }
@@ -162,9 +160,8 @@ namespace HtlTestSuite.HtlTestContainer
             int iSize = ptr.m_map02.Size();
             for (i = 0; i < iSize; i++)
             {
-                HtlTestSuite.HtlTestContainer.TDataMap temp = new HtlTestSuite.HtlTestContainer.TDataMap();
                 HtlGUID128 temp_ID = ptr.m_map02.AtKey(i);
-                temp = (HtlTestSuite.HtlTestContainer.TDataMap)ptr.m_map02.At(i).Clone();
+                HtlTestSuite.HtlTestContainer.TDataMap temp = (HtlTestSuite.HtlTestContainer.TDataMap)ptr.m_map02.At(i).Clone();
                 ptr.m_mapfinal.Insert(temp_ID, ref temp);
             }
         }
@@ -176,9 +173,8 @@ namespace HtlTestSuite.HtlTestContainer
             int iSize = ptr.m_map03.Size();
             for (i = 0; i < iSize; i++)
             {
-                HtlTestSuite.HtlTestContainer.TDataMap temp = new HtlTestSuite.HtlTestContainer.TDataMap();
                 HtlGUID128 temp_ID = ptr.m_map03.AtKey(i);
-                temp = (HtlTestSuite.HtlTestContainer.TDataMap)ptr.m_map03.At(i).Clone();
+                HtlTestSuite.HtlTestContainer.TDataMap temp = (HtlTestSuite.HtlTestContainer.TDataMap)ptr.m_map03.At(i).Clone();
                 ptr.m_mapfinal.Insert(temp_ID, ref temp);
             }
         }

@@ -118,10 +118,9 @@ namespace HtlTestSuite.HtlTestContainer
             int iSize = ptr.m_Queue01.Size();
             for (i = 0; i < iSize; i++)
             {
-                HtlTestSuite.HtlTestContainer.TDataQueue temp = new HtlTestSuite.HtlTestContainer.TDataQueue();
                 // The queued reference is read by index without dequeuing, so the source queue is
                 // left unchanged and its objects are shared.
-                temp = ptr.m_Queue01.At(i);
+                HtlTestSuite.HtlTestContainer.TDataQueue temp = ptr.m_Queue01.At(i);
                 ptr.m_Queuefinal.Enqueue(temp);
             }
         }
@@ -133,8 +132,7 @@ namespace HtlTestSuite.HtlTestContainer
             int iSize = ptr.m_Queue02.Size();
             for (i = 0; i < iSize; i++)
             {
-                HtlTestSuite.HtlTestContainer.TDataQueue temp = new HtlTestSuite.HtlTestContainer.TDataQueue();
-                temp = ptr.m_Queue02.At(i);
+                HtlTestSuite.HtlTestContainer.TDataQueue temp = ptr.m_Queue02.At(i);
                 ptr.m_Queuefinal.Enqueue(temp);
             }
         }
@@ -146,8 +144,7 @@ namespace HtlTestSuite.HtlTestContainer
             int iSize = ptr.m_Queue03.Size();
             for (i = 0; i < iSize; i++)
             {
-                HtlTestSuite.HtlTestContainer.TDataQueue temp = new HtlTestSuite.HtlTestContainer.TDataQueue();
-                temp = ptr.m_Queue03.At(i);
+                HtlTestSuite.HtlTestContainer.TDataQueue temp = ptr.m_Queue03.At(i);
                 ptr.m_Queuefinal.Enqueue(temp);
             }
         }

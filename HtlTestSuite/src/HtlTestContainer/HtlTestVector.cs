@@ -168,9 +168,7 @@ namespace HtlTestSuite.HtlTestContainer
             int reps = objPtr.m_vect01.Size();
             for (i = 0; i < reps; ++i)
             {
-                // This instance is replaced by the clone on the next line.
-                TDataVector tdata = new TDataVector();
-                tdata = (TDataVector) objPtr.m_vect01.At(i).Clone();
+                TDataVector tdata = (TDataVector) objPtr.m_vect01.At(i).Clone();
                 objPtr.m_vectfinal.PushBack(tdata);
             }
         }
@@ -184,8 +182,7 @@ namespace HtlTestSuite.HtlTestContainer
             int reps = objPtr.m_vect02.Size();
             for (i = 0; i < reps; ++i)
             {
-                TDataVector tdata = new TDataVector();
-                tdata = (TDataVector)objPtr.m_vect02.At(i).Clone();
+                TDataVector tdata = (TDataVector)objPtr.m_vect02.At(i).Clone();
                 objPtr.m_vectfinal.PushBack(tdata);
             }
         }
@@ -199,8 +196,7 @@ namespace HtlTestSuite.HtlTestContainer
             int reps = objPtr.m_vect03.Size();
             for (i = 0; i < reps; ++i)
             {
-                TDataVector tdata = new TDataVector();
-                tdata = (TDataVector)objPtr.m_vect03.At(i).Clone();
+                TDataVector tdata = (TDataVector)objPtr.m_vect03.At(i).Clone();
                 objPtr.m_vectfinal.PushBack(tdata);
             }
         }

@@ -42,7 +42,6 @@ namespace HtlTestSuite.HtlTestThread
             m_thread03 = new Thread(List03AddMTX);
             key = new HtlGUID128();
 
-            m_mutex = null;
             m_mutex = new HtlMutex(ref key);
         }
 
@@ -159,10 +158,8 @@ namespace HtlTestSuite.HtlTestThread
             int iSize = ptr.m_vect01.Count;
             for (i = 0; i < iSize; i++)
             {
-                TDataMutex temp = new TDataMutex();
-                // The stored reference is added, not a copy; the new object made on the line above
-                // is discarded.
-                temp = ptr.m_vect01.ElementAt(i);
+                // The stored reference is added, not a copy.
+                TDataMutex temp = ptr.m_vect01.ElementAt(i);
                 ptr.AddToFinal(temp); 
             }
         }
@@ -174,8 +171,7 @@ namespace HtlTestSuite.HtlTestThread
             int iSize = ptr.m_vect02.Count;
             for (i = 0; i < iSize; i++)
             {
-                TDataMutex temp = new TDataMutex();
-                temp = ptr.m_vect02.ElementAt(i);
+                TDataMutex temp = ptr.m_vect02.ElementAt(i);
                 ptr.AddToFinal(temp);
             }
         }
@@ -187,8 +183,7 @@ namespace HtlTestSuite.HtlTestThread
             int iSize = ptr.m_vect03.Count;
             for (i = 0; i < iSize; i++)
             {
-                TDataMutex temp = new TDataMutex();
-                temp = ptr.m_vect03.ElementAt(i);
+                TDataMutex temp = ptr.m_vect03.ElementAt(i);
                 ptr.AddToFinal(temp);
             }
         }

@@ -42,7 +42,6 @@ namespace HtlTestSuite.HtlTestThread
             m_thread03 = new Thread(List03AddSL);
             key = new HtlGUID128();
 
-            m_spinlock = null;
             m_spinlock = new HtlSpinLock(ref key);
         }
 
@@ -154,9 +153,8 @@ namespace HtlTestSuite.HtlTestThread
             int iSize = ptr.m_vect01.Count;
             for (i = 0; i < iSize; i++)
             {
-                TDataSpinLock temp = new TDataSpinLock();
                 // The reference from the source list is shared with m_vectfinal, not copied.
-                temp = ptr.m_vect01.ElementAt(i);
+                TDataSpinLock temp = ptr.m_vect01.ElementAt(i);
                 ptr.AddToFinal(temp);
             }
         }
@@ -168,8 +166,7 @@ namespace HtlTestSuite.HtlTestThread
             int iSize = ptr.m_vect02.Count;
             for (i = 0; i < iSize; i++)
             {
-                TDataSpinLock temp = new TDataSpinLock();
-                temp = ptr.m_vect02.ElementAt(i);
+                TDataSpinLock temp = ptr.m_vect02.ElementAt(i);
                 ptr.AddToFinal(temp);
             }
         }
@@ -181,8 +178,7 @@ namespace HtlTestSuite.HtlTestThread
             int iSize = ptr.m_vect03.Count;
             for (i = 0; i < iSize; i++)
             {
-                TDataSpinLock temp = new TDataSpinLock();
-                temp = ptr.m_vect03.ElementAt(i);
+                TDataSpinLock temp = ptr.m_vect03.ElementAt(i);
                 ptr.AddToFinal(temp);
             }
         }
