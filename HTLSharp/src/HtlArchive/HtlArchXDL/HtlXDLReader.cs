@@ -113,8 +113,8 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         {
             int intReturn = 0;
             int start = 0;
-            int end = 0;
-            int num = 0;
+            int tagStart = 0;
+            int tagEnd = 0;
             string strTemp = string.Empty;
 
             blnNullElementReturn = false;
@@ -124,17 +124,17 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             //loop through the string until start is set equal to a position where a XDL element begins
             while (start < strInput.Length)
             {
-                end = FindNextChar(ref strInput, start, '<');
+                tagStart = FindNextChar(ref strInput, start, '<');
 
                 //once we've found a shell - lets figure out what type of node it is - alternatively, all we have to do is find a shell
-                if (end < strInput.Length && end >= 0)
+                if (tagStart < strInput.Length && tagStart >= 0)
                 {
                     //if its a comment node, then instantiate an XDLComment object, and load that
-                    if (IsNodeComment(ref strInput, end))
+                    if (IsNodeComment(ref strInput, tagStart))
                     {
                         HtlGlobal.HtlElementIndex tmpIndex = new HTLSharp.HtlGlobal.HtlElementIndex();
 
-                        tmpIndex.m_intOpenTagStartPos = end;
+                        tmpIndex.m_intOpenTagStartPos = tagStart;
 
                         intReturn = LoadComment(ref ptrElement, ref strInput, ref tmpIndex);
 
@@ -142,7 +142,7 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                         {
                             // Step one past a '<' whose comment failed to load, so the same '<' is
                             // not examined again.
-                            start = end + 1;
+                            start = tagStart + 1;
 
                         }
                         else
@@ -153,18 +153,18 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                         }
                     }
                     //else if its a process node, then instantiate an XDLProcess object, and load that
-                    else if (IsNodeProcess(ref strInput, end))
+                    else if (IsNodeProcess(ref strInput, tagStart))
                     {
                         HtlGlobal.HtlElementIndex tmpIndex = new HTLSharp.HtlGlobal.HtlElementIndex();
 
-                        tmpIndex.m_intOpenTagStartPos = end;
+                        tmpIndex.m_intOpenTagStartPos = tagStart;
 
                         intReturn = LoadProcess(ref ptrElement, ref strInput, ref tmpIndex);
 
                         if (intReturn < 0)
                         {
                             // As with comments, step one past a '<' whose process failed to load.
-                            start = end + 1;
+                            start = tagStart + 1;
 
                         }
                         else
@@ -173,21 +173,21 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                         }
                     }
                     //else if its an element node, then instantiate an XDLElement object, and load that
-                    else if (IsNodeElement(ref strInput, end))
+                    else if (IsNodeElement(ref strInput, tagStart))
                     {
                         //this should always exist as its a part of the element class
-                        objCurrElementIndex.m_intOpenTagStartPos = end;
+                        objCurrElementIndex.m_intOpenTagStartPos = tagStart;
 
                         //try to determine the end of the open tag that we're currently on
-                        num = FindNextChar(ref strInput, end, '>');
+                        tagEnd = FindNextChar(ref strInput, tagStart, '>');
 
-                        // num must be greater than 0 so that num - 1 below is a valid index.
-                        if (num < strInput.Length && num > 0)
+                        // tagEnd must be greater than 0 so that tagEnd - 1 below is a valid index.
+                        if (tagEnd < strInput.Length && tagEnd > 0)
                         {
-                            objCurrElementIndex.m_intOpenTagEndPos = num;
+                            objCurrElementIndex.m_intOpenTagEndPos = tagEnd;
 
                             //figure out if this is a NULL tag or not
-                            if (strInput[num - 1] == '/')
+                            if (strInput[tagEnd - 1] == '/')
                             {
                                 blnNullElementReturn = true;
                             }
@@ -205,15 +205,15 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
 
                         //covert to a string - could probably choose a better way of doing the whole thing
                         //find the end of the element tag string - either a whitespace seperation or an end tag
-                        intReturn = FindNextWSChar(ref strInput, end);
+                        intReturn = FindNextWSChar(ref strInput, tagStart);
 
                         // Whitespace ends the name only if it comes before the tag's '>'.
                         // FindNextWSChar is not bounded by the tag and may return a position in
-                        // the content after it. For example, "<ab c='1'>" has end 0 and whitespace
+                        // the content after it. For example, "<ab c='1'>" has tagStart 0 and whitespace
                         // at 3, so the length is 3 - 1 - 0 = 2 and the name is "ab".
-                        if (intReturn < num && intReturn >= 0)
+                        if (intReturn < tagEnd && intReturn >= 0)
                         {
-                            objCurrElementIndex.m_intTagLength = intReturn - 1 - end;
+                            objCurrElementIndex.m_intTagLength = intReturn - 1 - tagStart;
                         }
                         else
                         {
@@ -222,12 +222,12 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                             {
                                 // Drop the trailing '/'. "<ab/>" has '>' at 4, giving 4 - 2 - 0 =
                                 // 2.
-                                objCurrElementIndex.m_intTagLength = num - 2 - end;
+                                objCurrElementIndex.m_intTagLength = tagEnd - 2 - tagStart;
                             }
                             else
                             {
                                 // "<ab>" has '>' at 3, giving 3 - 1 - 0 = 2.
-                                objCurrElementIndex.m_intTagLength = num - 1 - end;
+                                objCurrElementIndex.m_intTagLength = tagEnd - 1 - tagStart;
                             }
                         }
 
@@ -241,7 +241,7 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     {
                         // A '<' that starts none of the three node kinds, such as "</" or "<>", is
                         // passed over one character at a time.
-                        start = ++end;
+                        start = ++tagStart;
 
                     }
                 }
@@ -405,9 +405,9 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         protected int LoadSubNodes(ref HtlElement ptrElement, ref string strInput, ref HtlGlobal.HtlElementIndex objCurrElementIndex)
         {
             int intReturn = 0;
-            int end = 0;
+            int tagStart = 0;
             int curr = 0;
-            int num = 0;
+            int inputLength = 0;
             bool blnCloseTagFound = false;
             bool blnComment = false;
             bool blnProcess = false;
@@ -417,17 +417,15 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             blnProcess = false;
             blnElement = false;
 
-            num = strInput.Length;
-
-            end = objCurrElementIndex.m_intOpenTagEndPos;
+            inputLength = strInput.Length;
 
             curr = objCurrElementIndex.m_intOpenTagEndPos;
-            while (!blnCloseTagFound && curr < num)
+            while (!blnCloseTagFound && curr < inputLength)
             {
                 HtlGlobal.HtlArchNodeType eNodeType = HTLSharp.HtlGlobal.HtlArchNodeType.NODE;
 
-                end = FindNextTagStart(ref strInput, curr, ref blnCloseTagFound);
-                if (end < 0)
+                tagStart = FindNextTagStart(ref strInput, curr, ref blnCloseTagFound);
+                if (tagStart < 0)
                 {
                     // No '<' is left, so the input ended without a close tag.
                     break;
@@ -435,14 +433,14 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
 
                 if (!blnCloseTagFound)
                 {
-                    blnComment = IsNodeComment(ref strInput, end);
+                    blnComment = IsNodeComment(ref strInput, tagStart);
                     if (blnComment)
                     {
                         eNodeType = HTLSharp.HtlGlobal.HtlArchNodeType.COMMENT;
 
                         HtlGlobal.HtlElementIndex tmpIndex = new HTLSharp.HtlGlobal.HtlElementIndex();
 
-                        tmpIndex.m_intOpenTagStartPos = end;
+                        tmpIndex.m_intOpenTagStartPos = tagStart;
 
                         intReturn = LoadComment(ref ptrElement, ref strInput, ref tmpIndex);
 
@@ -457,7 +455,7 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                         }
                     }
 
-                    blnProcess = IsNodeProcess(ref strInput, end);
+                    blnProcess = IsNodeProcess(ref strInput, tagStart);
                     // Each later check also requires eNodeType to still be NODE, so a single '<'
                     // is handled by at most one loader.
                     if (blnProcess && eNodeType == HTLSharp.HtlGlobal.HtlArchNodeType.NODE)
@@ -466,7 +464,7 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
 
                         HtlGlobal.HtlElementIndex tmpIndex = new HTLSharp.HtlGlobal.HtlElementIndex();
 
-                        tmpIndex.m_intOpenTagStartPos = end;
+                        tmpIndex.m_intOpenTagStartPos = tagStart;
 
                         intReturn = LoadProcess(ref ptrElement, ref strInput, ref tmpIndex);
 
@@ -481,14 +479,14 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                         }
                     }
 
-                    blnElement = IsNodeElement(ref strInput, end);
+                    blnElement = IsNodeElement(ref strInput, tagStart);
                     if (blnElement && eNodeType == HTLSharp.HtlGlobal.HtlArchNodeType.NODE)
                     {
                         eNodeType = HTLSharp.HtlGlobal.HtlArchNodeType.ELEMENT;
 
                         HtlGlobal.HtlElementIndex tmpIndex = new HTLSharp.HtlGlobal.HtlElementIndex();
 
-                        tmpIndex.m_intOpenTagStartPos = end;
+                        tmpIndex.m_intOpenTagStartPos = tagStart;
 
                         intReturn = LoadSubElement(ref ptrElement, ref strInput, ref tmpIndex);
 
@@ -519,9 +517,9 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                 }
                 else
                 {
-                    objCurrElementIndex.m_intCloseTagStartPos = end;
+                    objCurrElementIndex.m_intCloseTagStartPos = tagStart;
                     // A close tag with no '>' is taken to run to the end of the input.
-                    objCurrElementIndex.m_intCloseTagEndPos = FindNextChar(ref strInput, end, '>');
+                    objCurrElementIndex.m_intCloseTagEndPos = FindNextChar(ref strInput, tagStart, '>');
 
                     if (objCurrElementIndex.m_intCloseTagEndPos < 0)
                     {
@@ -718,8 +716,8 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             int intReturn = 0;
             int intReturnVal = 0;
             int start = 0;
-            int end = 0;
-            int num = 0;
+            int tagStart = 0;
+            int tagEnd = 0;
             string strTemp = string.Empty;
 
             start = objCurrElementIndex.m_intOpenTagStartPos;
@@ -727,11 +725,11 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             //find the next <
             while (start < strInput.Length)
             {
-                end = FindNextChar(ref strInput, start, '<');
+                tagStart = FindNextChar(ref strInput, start, '<');
 
-                if (end + 1 < strInput.Length && end >= 0)
+                if (tagStart + 1 < strInput.Length && tagStart >= 0)
                 {
-                    if (strInput[end] == '<' && strInput[end + 1] == '?')
+                    if (strInput[tagStart] == '<' && strInput[tagStart + 1] == '?')
                     {
                         intReturnVal = 1;
                     }
@@ -741,14 +739,14 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     }
                 }
 
-                num = FindNextChar(ref strInput, end, '>');
+                tagEnd = FindNextChar(ref strInput, tagStart, '>');
 
-                if (num > 0 && num > end && (num - 1) > 0)
+                if (tagEnd > 0 && tagEnd > tagStart && (tagEnd - 1) > 0)
                 {
                     //check to see if its a closing processing type node
-                    if (strInput[num] == '>' && strInput[num - 1] == '?')
+                    if (strInput[tagEnd] == '>' && strInput[tagEnd - 1] == '?')
                     {
-                        objCurrElementIndex.m_intOpenTagEndPos = num;
+                        objCurrElementIndex.m_intOpenTagEndPos = tagEnd;
                         intReturnVal = 1;
                     }
                     else
@@ -764,20 +762,20 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
 
 
                 //find the end of the process tag string - either a whitespace seperation or an end tag
-                intReturn = FindNextWSChar(ref strInput, end);
+                intReturn = FindNextWSChar(ref strInput, tagStart);
 
                 // Whitespace counts only if it comes before '>'. Otherwise the '?' before '>' is
                 // dropped: "<?ab?>" has '>' at 5, giving 5 - 2 - 1 = 2 and the name "ab".
-                if (intReturn < num && intReturn >= 0)
+                if (intReturn < tagEnd && intReturn >= 0)
                 {
-                    // The length is measured from end + 1. "<?xml v='1'?>" has whitespace at 5,
+                    // The length is measured from tagStart + 1. "<?xml v='1'?>" has whitespace at 5,
                     // giving 5 - 1 - 1 = 3 and the name "xml".
-                    objCurrElementIndex.m_intTagLength = intReturn - 1 - (end + 1);
+                    objCurrElementIndex.m_intTagLength = intReturn - 1 - (tagStart + 1);
                 }
                 else
                 {
                     //havent found a whitespace - which means there arent any attributes
-                    objCurrElementIndex.m_intTagLength = num - 2 - (end + 1);
+                    objCurrElementIndex.m_intTagLength = tagEnd - 2 - (tagStart + 1);
                 }
 
                 // The name begins two characters past '<', after "<?".
@@ -925,10 +923,10 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
             // Returns -1 with the flag false when no '<' remains. A '<' that is the last character
             // is not flagged as a close tag.
             int i = 0;
-            int num = strInput.Length;
+            int inputLength = strInput.Length;
             blnCloseTag = false;
 
-            for (i = intStartPos; i < num; i++)
+            for (i = intStartPos; i < inputLength; i++)
             {
                 if (strInput[i] == '<')
                 {
@@ -952,9 +950,9 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         protected int FindNextNWSLChar(ref string strInput, int intStartPos)
         {
             int i = 0;
-            int num = strInput.Length;
+            int inputLength = strInput.Length;
 
-            for (i = intStartPos; i < num; i++)
+            for (i = intStartPos; i < inputLength; i++)
             {
                 if (strInput[i] > ' ' && strInput[i] != '?' && strInput[i] != '\\' && strInput[i] != '/' && strInput[i] != '!' && strInput[i] != '<' && strInput[i] != '>')
                 {
@@ -968,9 +966,9 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         protected int FindNextNWSChar(ref string strInput, int intStartPos)
         {
             int i = 0;
-            int num = strInput.Length;
+            int inputLength = strInput.Length;
 
-            for (i = intStartPos; i < num; i++)
+            for (i = intStartPos; i < inputLength; i++)
             {
                 if (strInput[i] >= ' ')
                 {
@@ -985,9 +983,9 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         protected int FindNextWSChar(ref string strInput, int intStartPos)
         {
             int i = 0;
-            int num = strInput.Length;
+            int inputLength = strInput.Length;
 
-            for (i = intStartPos; i < num; i++)
+            for (i = intStartPos; i < inputLength; i++)
             {
                 //ascii for space is 32
                 if (strInput[i] <= ' ')
@@ -1003,9 +1001,9 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         protected int FindNextQuote(ref string strInput, int intStartPos)
         {
             int i = 0;
-            int num = strInput.Length;
+            int inputLength = strInput.Length;
 
-            for (i = intStartPos; i < num; i++)
+            for (i = intStartPos; i < inputLength; i++)
             {
                 if (strInput[i] == '\'' || strInput[i] == '\"')
                 {
@@ -1023,9 +1021,9 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
         protected int FindNextChar(ref string strInput, int intStartPos, char chrFind)
         {
             int i = 0;
-            int num = strInput.Length;
+            int inputLength = strInput.Length;
 
-            for (i = intStartPos; i < num; i++)
+            for (i = intStartPos; i < inputLength; i++)
             {
                 if (strInput[i] == chrFind)
                 {

@@ -102,8 +102,8 @@ namespace HTLSharp.HtlArchive.HtlArchXML
         protected int LoadOpenTag(ref HtlElement ptrElement, ref string strInput, ref HtlElementIndex objCurrElementIndex, ref bool blnNullElementReturn)
         {
             int intRetVal;
-            int blnClosingBracketFound;
-            int blnEndFound;
+            int intTagStartPos;
+            int intTagEndPos;
             int intWSL;
             string strTagName = string.Empty;
 
@@ -119,19 +119,19 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             {
 
                 // Each pass looks for the next '<' from j; any text before it is passed over.
-                blnClosingBracketFound = FindNextChar(ref strInput, j, '<');
-                if (blnClosingBracketFound < strInput.Length && blnClosingBracketFound >= 0)
+                intTagStartPos = FindNextChar(ref strInput, j, '<');
+                if (intTagStartPos < strInput.Length && intTagStartPos >= 0)
                 {
                     // see if we are on a new element
-                    if (IsNodeComment(ref strInput,blnClosingBracketFound))
+                    if (IsNodeComment(ref strInput,intTagStartPos))
                     {        
                         HtlElementIndex objTempIndex = new HtlElementIndex();
-                        objTempIndex.m_intOpenTagStartPos = blnClosingBracketFound;
+                        objTempIndex.m_intOpenTagStartPos = intTagStartPos;
 
                         intRetVal = LoadComment(ref ptrElement, ref strInput, ref objTempIndex);
                         if (intRetVal < 0)
                         {
-                            j = blnClosingBracketFound + 1;
+                            j = intTagStartPos + 1;
                         }
                         else
                         {
@@ -141,15 +141,15 @@ namespace HTLSharp.HtlArchive.HtlArchXML
 
                     }
                     // reset j to see if it is a process node
-                    else if(IsNodeProcess(ref strInput, blnClosingBracketFound))
+                    else if(IsNodeProcess(ref strInput, intTagStartPos))
                     {
                         HtlElementIndex objTempIndex = new HtlElementIndex();
-                        objTempIndex.m_intOpenTagStartPos = blnClosingBracketFound;
+                        objTempIndex.m_intOpenTagStartPos = intTagStartPos;
 
                         intRetVal = LoadProcess(ref ptrElement, ref strInput, ref objTempIndex);
                         if (intRetVal < 0)
                         {
-                            j = blnClosingBracketFound + 1;
+                            j = intTagStartPos + 1;
                         }
                         else
                         {
@@ -157,20 +157,20 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                             j = objTempIndex.m_intOpenTagEndPos;
                         }
                     }
-                    else if(IsNodeElement(ref strInput, blnClosingBracketFound))
+                    else if(IsNodeElement(ref strInput, intTagStartPos))
                     {
                        // The start moves to the '<' actually found, which may lie past the
                        // position passed in.
-                       objCurrElementIndex.m_intOpenTagStartPos = blnClosingBracketFound;
+                       objCurrElementIndex.m_intOpenTagStartPos = intTagStartPos;
                        // The first '>' after the '<' ends the tag, so attribute values may not
                        // contain '>'.
-                       blnEndFound = FindNextChar(ref strInput, blnClosingBracketFound, '>');
-                       if(blnEndFound < strInput.Length && blnEndFound > 0)
+                       intTagEndPos = FindNextChar(ref strInput, intTagStartPos, '>');
+                       if(intTagEndPos < strInput.Length && intTagEndPos > 0)
                        {
                            // A '/' just before this '>' marks a self-closing element.
-                           objCurrElementIndex.m_intOpenTagEndPos = blnEndFound;
+                           objCurrElementIndex.m_intOpenTagEndPos = intTagEndPos;
                            // need to check for Null Element here
-                           if(strInput[blnEndFound-1] == '/')
+                           if(strInput[intTagEndPos-1] == '/')
                            {
                                 blnNullElementReturn = true;
                            }
@@ -188,15 +188,15 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                        // bracket as the indication of where the end of the 
                        // tag name is in case there are no attributes
 
-                       intWSL = FindNextWSChar(ref strInput, blnClosingBracketFound);
+                       intWSL = FindNextWSChar(ref strInput, intTagStartPos);
                        // The whitespace search is not bounded by the tag, so only a hit before the
                        // '>' means the name ends at whitespace.
-                       if(intWSL < blnEndFound && intWSL >= 0)
+                       if(intWSL < intTagEndPos && intWSL >= 0)
                        {
                            // The name runs from the character after '<' up to the whitespace. For
                            // example, "<abc x='1'>" at 0 has whitespace at 4, so 4 - 1 - 0 = 3
                            // gives "abc".
-                           objCurrElementIndex.m_intTagLength = intWSL-1-blnClosingBracketFound;
+                           objCurrElementIndex.m_intTagLength = intWSL-1-intTagStartPos;
                        }
                        else
                        {
@@ -205,12 +205,12 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                            {
                                // The '/' is left out of the name as well: "<abc/>" has '>' at 5,
                                // so 5 - 2 - 0 = 3.
-                               objCurrElementIndex.m_intTagLength = blnEndFound - 2 - blnClosingBracketFound;
+                               objCurrElementIndex.m_intTagLength = intTagEndPos - 2 - intTagStartPos;
                            }
                            else
                            {
                                // "<abc>" has '>' at 4, so 4 - 1 - 0 = 3.
-                               objCurrElementIndex.m_intTagLength = blnEndFound - 1 - blnClosingBracketFound;
+                               objCurrElementIndex.m_intTagLength = intTagEndPos - 1 - intTagStartPos;
                            }
                        }
 
@@ -225,7 +225,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                         // xml notations and we need to return it as a value
                         // not as a node
 
-                       j = blnClosingBracketFound = blnClosingBracketFound + 1;
+                       j = intTagStartPos = intTagStartPos + 1;
 
 
                     }
@@ -927,7 +927,7 @@ namespace HTLSharp.HtlArchive.HtlArchXML
             int intRetVal;
             int intWSL;
             string strTagName = string.Empty;
-            int blnProcessEndFound;
+            int intTagEndPos;
 
             int j = 0;
 
@@ -936,11 +936,11 @@ namespace HTLSharp.HtlArchive.HtlArchXML
 
             while (j < strInput.Length)
             {
-                int blnClosingBracketFound = FindNextChar(ref strInput, j, '<');
-                if (blnClosingBracketFound + 1 < strInput.Length && blnClosingBracketFound >= 0)
+                int intTagStartPos = FindNextChar(ref strInput, j, '<');
+                if (intTagStartPos + 1 < strInput.Length && intTagStartPos >= 0)
                 {
                     // see if we are on a process tag
-                    if (strInput[blnClosingBracketFound] == '<' && strInput[blnClosingBracketFound + 1] == '?')
+                    if (strInput[intTagStartPos] == '<' && strInput[intTagStartPos + 1] == '?')
                     {
                         intRetVal = 1;
                     }
@@ -955,12 +955,12 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                     }
                 }
 
-                blnProcessEndFound = FindNextChar(ref strInput, blnClosingBracketFound, '>');
-                if (blnProcessEndFound > 0 && blnProcessEndFound > blnClosingBracketFound && blnProcessEndFound - 1 > 0)
+                intTagEndPos = FindNextChar(ref strInput, intTagStartPos, '>');
+                if (intTagEndPos > 0 && intTagEndPos > intTagStartPos && intTagEndPos - 1 > 0)
                 {
-                    if (strInput[blnProcessEndFound] == '>' && strInput[blnProcessEndFound - 1] == '?')
+                    if (strInput[intTagEndPos] == '>' && strInput[intTagEndPos - 1] == '?')
                     {
-                        objCurrElementIndex.m_intOpenTagEndPos = blnProcessEndFound;
+                        objCurrElementIndex.m_intOpenTagEndPos = intTagEndPos;
                         intRetVal = 1;
                     }
                     else
@@ -978,18 +978,18 @@ namespace HTLSharp.HtlArchive.HtlArchXML
                 // bracket as the indication of where the end of the 
                 // tag name is in case there are no attributes
 
-                intWSL = FindNextWSChar(ref strInput, blnClosingBracketFound);
-                if (intWSL < blnProcessEndFound && intWSL >= 0)
+                intWSL = FindNextWSChar(ref strInput, intTagStartPos);
+                if (intWSL < intTagEndPos && intWSL >= 0)
                 {
                     // The name starts two past the '<'. "<?xml v="1"?>" at 0 has whitespace at 5,
                     // so 5 - 1 - 1 = 3 gives "xml".
-                    objCurrElementIndex.m_intTagLength = intWSL - 1 - (blnClosingBracketFound + 1);
+                    objCurrElementIndex.m_intTagLength = intWSL - 1 - (intTagStartPos + 1);
                 }
                 else
                 {
                     // The name stops before "?>": "<?abc?>" has '>' at 6, so 6 - 2 - 1 = 3 gives
                     // "abc".
-                    objCurrElementIndex.m_intTagLength = blnProcessEndFound - 2 - (blnClosingBracketFound + 1);
+                    objCurrElementIndex.m_intTagLength = intTagEndPos - 2 - (intTagStartPos + 1);
                 }
 
                 // This uses the open tag start, which equals the '<' found only when the scan
