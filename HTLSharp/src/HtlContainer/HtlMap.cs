@@ -161,8 +161,8 @@ namespace HTLSharp.HtlContainer
             try
             {
                 int i, n;
-                string str0 = String.Empty;
-                string str1 = String.Empty;
+                string strIndex = String.Empty;
+                string strItemName = String.Empty;
 
                 i = 0;
                 if (ptrCurrNode != null)
@@ -170,13 +170,13 @@ namespace HTLSharp.HtlContainer
                     n = Size();
                     for (i = 0; i < n; i++)
                     {
-                        str0 = Convert.ToString(i);
-                        str1 = "IT_";
-                        str1 += str0;
+                        strIndex = Convert.ToString(i);
+                        strItemName = "IT_";
+                        strItemName += strIndex;
                         T obj = At(i);
                         K key = AtKey(i);
                         HtlArchive.HtlElement itemNode = ptrCurrNode.AddSubElement();
-                        itemNode.m_strName = str1;
+                        itemNode.m_strName = strItemName;
                         if (itemNode != null)
                         {
                             HtlArchive.HtlMemVar.SetMemVar(ref itemNode, "m_objKey", ref key, blnWithSubObjects);
@@ -208,13 +208,13 @@ namespace HTLSharp.HtlContainer
             if (ptrCurrNode == null) return 0;
 
             int i, n;
-            string str0, str1, str2;
+            string strItemName, strItemType, strNodeName;
             HtlElement node = null;
             HtlAttribute attrib = null;
 
             try
             {
-                str1 = String.Empty;
+                strItemType = String.Empty;
 
                 intRet = 1;
 
@@ -226,34 +226,34 @@ namespace HTLSharp.HtlContainer
                 for (i = 0; i < n; i++)
                 {
                     node = ptrCurrNode.GetSubElement(i);
-                    str2 = node.m_strName;
-                    if (str2.Contains("IT_"))
+                    strNodeName = node.m_strName;
+                    if (strNodeName.Contains("IT_"))
                     {
                         if (node != null)
                         {
                             HtlElement subNode = node.GetSubElement("m_objValue");
 
-                            str0 = node.m_strName; // i.e. IT_5
-                            str1 = String.Empty;
+                            strItemName = node.m_strName; // i.e. IT_5
+                            strItemType = String.Empty;
                             attrib = subNode.GetAttribute("T");
                             if (attrib != null)
                             {
-                                str1 = attrib.Get_strValue();
+                                strItemType = attrib.Get_strValue();
                             }
 
-                            if (str1.Length <= 0)
+                            if (strItemType.Length <= 0)
                             {
                                 HtlElement typeNode = null;
-                                string str5 = "m_strType";
-                                typeNode = subNode.GetSubElement(str5);
+                                string strTypeElement = "m_strType";
+                                typeNode = subNode.GetSubElement(strTypeElement);
 
                                 if (typeNode != null)
                                 {
-                                    str1 = typeNode.Get_strValue();
+                                    strItemType = typeNode.Get_strValue();
                                 }
                             }
 
-                            T obj = HtlBaseCreator.Create<T>(str1);
+                            T obj = HtlBaseCreator.Create<T>(strItemType);
 
                             // in C# the K must be an object ( must be inherited from HtlBase )
                             K key = default(K);

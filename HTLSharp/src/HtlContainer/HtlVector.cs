@@ -203,8 +203,8 @@ namespace HTLSharp.HtlContainer
             try
             {
                 int i, n;
-                string str0 = String.Empty;
-                string str1 = String.Empty;
+                string strIndex = String.Empty;
+                string strItemName = String.Empty;
 
                 i = 0;
                 if (ptrCurrNode != null)
@@ -212,11 +212,11 @@ namespace HTLSharp.HtlContainer
                     n = Size();
                     for (i = 0; i < n; i++)
                     {
-                        str0 = Convert.ToString(i);
-                        str1 = "IT_";
-                        str1 += str0;
+                        strIndex = Convert.ToString(i);
+                        strItemName = "IT_";
+                        strItemName += strIndex;
                         T obj = At(i);
-                        HtlArchive.HtlMemVar.SetMemVar(ref ptrCurrNode, str1, ref obj, blnWithSubObjects);
+                        HtlArchive.HtlMemVar.SetMemVar(ref ptrCurrNode, strItemName, ref obj, blnWithSubObjects);
                     }
                 }
                 return 1;
@@ -233,13 +233,13 @@ namespace HTLSharp.HtlContainer
             if (ptrCurrNode == null) return 0;
 
             int intLoadRet = 0, i, n;
-            string str0, str1, str2;
+            string strItemName, strItemType, strNodeName;
             HtlElement node = null;
             HtlAttribute attrib = null;
 
             try
             {
-                str1 = String.Empty;
+                strItemType = String.Empty;
 
                 intRet = 1;
                 intLoadRet = 1;
@@ -252,34 +252,34 @@ namespace HTLSharp.HtlContainer
                 for (i = 0; i < n; i++)
                 {
                     node = ptrCurrNode.GetSubElement(i);
-                    str2 = node.m_strName;
-                    if (str2.Contains("IT_"))
+                    strNodeName = node.m_strName;
+                    if (strNodeName.Contains("IT_"))
                     {
                         if (node != null)
                         {
-                            str0 = node.m_strName; // i.e. IT_5
-                            str1 = String.Empty;
+                            strItemName = node.m_strName; // i.e. IT_5
+                            strItemType = String.Empty;
                             attrib = node.GetAttribute("T");
                             if (attrib != null)
                             {
-                                str1 = attrib.Get_strValue();
+                                strItemType = attrib.Get_strValue();
                             }
 
-                            if (str1.Length <= 0)
+                            if (strItemType.Length <= 0)
                             {
                                 HtlElement typeNode = null;
-                                string str5 = "m_strType";
-                                typeNode = node.GetSubElement(str5);
+                                string strTypeElement = "m_strType";
+                                typeNode = node.GetSubElement(strTypeElement);
 
                                 if (typeNode != null)
                                 {
-                                    str1 = typeNode.Get_strValue();
+                                    strItemType = typeNode.Get_strValue();
                                 }
                             }
 
-                            T obj = HtlArchive.HtlBaseCreator.Create<T>(str1);
+                            T obj = HtlArchive.HtlBaseCreator.Create<T>(strItemType);
 
-                            intLoadRet = HtlArchive.HtlMemVar.GetMemVar(ref ptrCurrNode, str0, ref obj);
+                            intLoadRet = HtlArchive.HtlMemVar.GetMemVar(ref ptrCurrNode, strItemName, ref obj);
                             // A failed item is still appended and the loop continues. Only the
                             // final return value shows the failure, as -1.
                             if (intLoadRet < 0) intRet = -1;

@@ -57,8 +57,8 @@ namespace HTLSharp.HtlRandNumGen
 			x ^= (x >> 11);
 			x ^= (x <<  7) & 0x9D2C5680UL;
 			x ^= (x << 15) & 0xEFC60000UL;
-			UInt64 bunny  = (x ^ (x >> 18));
-			m_dblSeed = bunny;
+			UInt64 tempered  = (x ^ (x >> 18));
+			m_dblSeed = tempered;
 			return m_dblSeed * 2.3283064365386963E-10;
 		}
 		//----------------------------------------------------------

@@ -115,7 +115,7 @@ namespace HtlTestSuite.HtlTestContainer
             TDataMap outdata = null;
             bool retval =  m_map04.Find(temp_ID, ref outdata);
             m_map04.Remove(temp_ID);
-            bool rteval1 = m_map04.Find(temp_ID, ref outdata);
+            bool retval1 = m_map04.Find(temp_ID, ref outdata);
             return 1;
         }
 

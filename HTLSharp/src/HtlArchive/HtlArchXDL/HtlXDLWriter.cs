@@ -96,8 +96,8 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                 // top of the output.
                 for (i = 0; i < intProcesses; i++)
                 {
-                    HtlProcess ptrTtempProcess = ptrElement.GetProcess(i);
-                    intTemp = WriteProcess(ref ptrTtempProcess, ref strOutput, blnWithFormatting);
+                    HtlProcess ptrTempProcess = ptrElement.GetProcess(i);
+                    intTemp = WriteProcess(ref ptrTempProcess, ref strOutput, blnWithFormatting);
                     if (intTemp < 0)
                     {
                         returnValue = -1;
@@ -155,9 +155,9 @@ namespace HTLSharp.HtlArchive.HtlArchXDL
                     {
                         for (i = 0; i < intProcesses; i++)
                         {
-                            HtlProcess ptrTtempProcess = ptrElement.GetProcess(i);
+                            HtlProcess ptrTempProcess = ptrElement.GetProcess(i);
 
-                            intTemp = WriteProcess(ref ptrTtempProcess, ref strOutput, blnWithFormatting);
+                            intTemp = WriteProcess(ref ptrTempProcess, ref strOutput, blnWithFormatting);
                             if (intTemp < 0)
                             {
                                 returnValue = -1;
